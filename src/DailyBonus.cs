@@ -1,0 +1,52 @@
+using DG.Tweening;
+using UnityEngine;
+
+public class DailyBonus : BasePanel
+{
+    [Header("daily bonus check mark --- ")]
+    public GameObject[] dailyBonusCheckMarkArray;
+
+    void Update()
+    {
+        // Any mouse release while the main menu is top closes the bonus and pays the reward for
+        // the current streak.
+        if (Input.GetMouseButtonUp(0) && DataController.topPanel == DataController.TopPanel.MainMenu)
+        {
+            OnPanelClosing();
+            SingletonBehaviour<UIManager>.Instance.ShowMainMenuPnl();
+            SingletonBehaviour<AudioController>.Instance.PlayEffectClip(AudioController.EffectType.AddCoinAfterVideo);
+
+            int coinGetFromDailyBonus = SingletonBehaviour<DailyBonusManager>.Instance.GetCoinsNumAccordingConsecutiveDays();
+            // add coins
+            SingletonBehaviour<GameMessager>.Instance.GameToUI_GetCoinEvent(coinGetFromDailyBonus);
+        }
+    }
+
+    public override void EscClickEvent()
+    {
+        if (DataController.topPanel == DataController.TopPanel.MainMenu)
+        {
+            OnPanelClosing();
+            SingletonBehaviour<UIManager>.Instance.ShowMainMenuPnl();
+        }
+    }
+
+    public void ShowBonus(int consecutiveLogInDays)
+    {
+        for (int i = 0; i < dailyBonusCheckMarkArray.Length; i++)
+        {
+            // Marks the first consecutiveLogInDays days; 3 shows marks 0 to 2.
+            if (i <= consecutiveLogInDays - 1)
+            {
+                dailyBonusCheckMarkArray[i].SetActive(true);
+            }
+            else
+            {
+                dailyBonusCheckMarkArray[i].SetActive(false);
+            }
+        }
+        // Needs consecutiveLogInDays between 1 and the array length, otherwise this index is out
+        // of range.
+        dailyBonusCheckMarkArray[consecutiveLogInDays - 1].transform.DOShakeScale(1.3f);
+    }
+}

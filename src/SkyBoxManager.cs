@@ -1,0 +1,71 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class SkyBoxManager : SingletonBehaviour<SkyBoxManager>
+{
+    public Material[] skyBoxes;
+    [Header("天空盒的方向---")]
+    public int[] sunsetArray;
+    public int[] snowMountainArray;
+    public int[] coolFieldArray;
+    private List<int> availableMat;
+
+    public override void Awake()
+    {
+        base.Awake();
+        availableMat = new List<int>();
+    }
+
+    private void OnEnable()
+    {
+    }
+
+    private void OnDisable()
+    {
+    }
+
+    /// <summary>
+    /// 改变天空盒
+    /// </summary>
+    public void ChangeSkyBox()
+    {
+        int index = GetNewSkyBoxMatIndex();
+        RenderSettings.skybox = skyBoxes[index];
+        // Rotations depend on the material name, so renamed materials keep their default rotation.
+        if (RenderSettings.skybox.name == "sunset")
+        {
+            int type = Random.Range(0, sunsetArray.Length);
+            RenderSettings.skybox.SetInt("_Rotation", sunsetArray[type]);
+        }
+        else if (RenderSettings.skybox.name == "snowMountain")
+        {
+            int type = Random.Range(0, snowMountainArray.Length);
+            RenderSettings.skybox.SetInt("_Rotation", snowMountainArray[type]);
+        }
+        else if (RenderSettings.skybox.name == "coolField")
+        {
+            int type = Random.Range(0, coolFieldArray.Length);
+            RenderSettings.skybox.SetInt("_Rotation", coolFieldArray[type]);
+        }
+    }
+
+    /// <summary>
+    /// 获取新的不同的天空盒
+    /// </summary>
+    /// <returns></returns>
+    private int GetNewSkyBoxMatIndex()
+    {
+        // Draws without repeats until every skybox has been used once, then refills the pool.
+        if (availableMat.Count == 0)
+        {
+            for (int i = 0; i < skyBoxes.Length; i++)
+            {
+                availableMat.Add(i);
+            }
+        }
+        // The modulo gives a slight bias toward lower slots when the count does not divide 1000.
+        int currentMat = availableMat[Random.Range(0, 1000) % availableMat.Count];
+        availableMat.Remove(currentMat);
+        return currentMat;
+    }
+}

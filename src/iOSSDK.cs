@@ -1,0 +1,7 @@
+using UnityEngine;
+/// <summary>
+/// Holds no members, so it offers no behaviour.
+/// </summary>
+public class iOSSDK {
+
+}
