@@ -20,7 +20,7 @@ public class BestScoreTxt : MonoBehaviour
     /// </summary>
     void UpdateBestScoreText()
     {
-        if (DataController.gameMode == DataController.GameMode.CarVSCops)
+        if (DataController.gameMode == DataController.GameMode.CarVsCops)
         {
             Debug.Log("show car vs cops best score: " + PlayerPrefs.GetInt("BestScore", -1));
             GetComponent<Text>().text = PlayerPrefs.GetInt("BestScore", -1).ToString();

@@ -26,7 +26,7 @@ public class CarShopPnl : BasePanel
         SingletonBehaviour<UIManager>.Instance.HideCarsShopCamera();
         // Only the start and game over states have a panel to return to; in any other state the
         // top panel is left as it was.
-        if (DataController.gameState == DataController.GameState.GameStart)
+        if (DataController.gameState == DataController.GameState.Start)
         {
             StartCoroutine(DelayChangeTopPanel(DataController.TopPanel.MainMenu));
         }

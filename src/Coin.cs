@@ -35,7 +35,7 @@ public class Coin : MonoBehaviour
 	{
 		if (other.gameObject.tag == "PlayerCar")
 		{
-            if (DataController.gameMode == DataController.GameMode.ChaseMode)
+            if (DataController.gameMode == DataController.GameMode.CarVsCops)
             {
                 // Chase mode coins drop out of sight instead of being disabled, so they stay in
                 // the pool grid and rise again at y 0 when they wrap.
@@ -63,7 +63,7 @@ public class Coin : MonoBehaviour
             }
         }
 
-        if (DataController.topPanel != DataController.TopPanel.InGame || player == null || DataController.gameMode != DataController.GameMode.ChaseMode)
+        if (DataController.topPanel != DataController.TopPanel.InGame || player == null || DataController.gameMode != DataController.GameMode.CarVsCops)
         {
             return;
         }

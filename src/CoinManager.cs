@@ -18,9 +18,14 @@ public class CoinManager : SingletonBehaviour<CoinManager>
     [Header("loop mode coin born rate --- ")]
     public float loopModeCoinBornRate = 4.3f;
 
+    void Start()
+    {
+        StartCoroutine(GenerateLoopModeCoin());
+    }
+
     public void GenerateCoins()
     {
-        if (DataController.gameMode == DataController.GameMode.ChaseMode)
+        if (DataController.gameMode == DataController.GameMode.CarVsCops)
         {
             // One coin per pooled object, indexed from 1, as GetNewCoinPos uses 1 to 8 for the
             // eight cells around the player.

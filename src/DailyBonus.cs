@@ -8,9 +8,9 @@ public class DailyBonus : BasePanel
 
     void Update()
     {
-        // Any mouse release while the main menu is top closes the bonus and pays the reward for
-        // the current streak.
-        if (Input.GetMouseButtonUp(0) && DataController.topPanel == DataController.TopPanel.MainMenu)
+        // A mouse release while the bonus shows over the main menu closes it and pays the reward for
+        // the current streak, once.
+        if (Input.GetMouseButtonUp(0) && DataController.topPanel == DataController.TopPanel.MainMenu && GetComponent<CanvasGroup>().blocksRaycasts)
         {
             OnPanelClosing();
             SingletonBehaviour<UIManager>.Instance.ShowMainMenuPnl();

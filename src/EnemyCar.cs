@@ -145,7 +145,7 @@ public class EnemyCar : MonoBehaviour
             gameObject.SetActive(false);
         }
 
-        if(DataController.gameMode == DataController.GameMode.Chase)
+        if(DataController.gameMode == DataController.GameMode.CarVsCops)
         {
             transform.Translate(Vector3.forward * moveSpeed * Time.deltaTime);
 
@@ -160,7 +160,7 @@ public class EnemyCar : MonoBehaviour
         // Start may not have found a player yet; without this check ChaseMove would throw.
         if(player == null)      return;
 
-        if(DataController.gameMode == DataController.GameMode.Chase)
+        if(DataController.gameMode == DataController.GameMode.CarVsCops)
         {
             ChaseMove();
         }
@@ -318,7 +318,7 @@ public class EnemyCar : MonoBehaviour
     {
         // Loop mode kills on the first hit. In Chase mode the car loses one point per hit, and the
         // smoke stages assume a max health of 3 or more.
-        if (DataController.gameMode == DataController.GameMode.Chase)
+        if (DataController.gameMode == DataController.GameMode.CarVsCops)
         {
             currentHealth--;
         }

@@ -68,7 +68,7 @@ public class EnemyManager : SingletonBehaviour<EnemyManager>
         existingMissileNum = 0;
         thereIsHelicopter = false;
 
-        if (DataController.gameMode == DataController.GameMode.Chase)
+        if (DataController.gameMode == DataController.GameMode.CarVsCops)
         {
             // The unlock times in seconds of game time set here overwrite the Inspector values on
             // every reset.
@@ -82,7 +82,7 @@ public class EnemyManager : SingletonBehaviour<EnemyManager>
         }
 
         // Chase Mode
-        if (DataController.gameMode == DataController.GameMode.Chase)
+        if (DataController.gameMode == DataController.GameMode.CarVsCops)
         {
             generateSmallPoliceRate = 2.0f;
             generateBigPoliceRate = 3.0f;
@@ -118,7 +118,7 @@ public class EnemyManager : SingletonBehaviour<EnemyManager>
             }
 
             // 小于一定的时间，不生成大警车
-            if (DataController.Instance.GetInGameTime() < bigPoliceCarBornTime && DataController.gameMode == DataController.GameMode.Chase)
+            if (DataController.Instance.GetInGameTime() < bigPoliceCarBornTime && DataController.gameMode == DataController.GameMode.CarVsCops)
             {
                 return;
             }
@@ -143,7 +143,7 @@ public class EnemyManager : SingletonBehaviour<EnemyManager>
                 return;
             }
 
-            if (DataController.gameMode == DataController.GameMode.Chase)
+            if (DataController.gameMode == DataController.GameMode.CarVsCops)
             {
                 // Generate missile 
                 timeSinceGenerateLastMissile += Time.deltaTime;
@@ -184,7 +184,7 @@ public class EnemyManager : SingletonBehaviour<EnemyManager>
 
     private Vector3 GetBornEnemyPos()
     {
-        if(DataController.gameMode == DataController.GameMode.Chase)
+        if(DataController.gameMode == DataController.GameMode.CarVsCops)
         {
             Vector3 bornedPos = Vector3.zero;
             if(PlayerManager.Instance.GetPlayer() != null)

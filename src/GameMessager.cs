@@ -29,7 +29,7 @@ public class GameMessager : SingletonBehaviour<GameMessager>
         // already see GameOver.
         DataController.gameState = DataController.GameState.GameOver;
 
-        if (DataController.gameMode == DataController.GameMode.CarVSCops)
+        if (DataController.gameMode == DataController.GameMode.CarVsCops)
         {
             // Board 0 takes the CarVSCops best score and board 1 the LoopDrive one; any other mode
             // submits nothing.

@@ -131,7 +131,7 @@ public class PlayerCar : MonoBehaviour {
             timeSinceLastTimeSurvive += Time.deltaTime;
             // ChaseDodge scores one point per second; other modes score every 0.2 s, five times as
             // fast.
-            float rate = DataController.gameMode == DataController.GameMode.ChaseDodge ? timeScoreRate : timeScoreRate/5;
+            float rate = DataController.gameMode == DataController.GameMode.CarVsCops ? timeScoreRate : timeScoreRate/5;
             if (timeSinceLastTimeScore >= rate)
             {
                 timeSinceLastTimeScore = 0;
@@ -289,7 +289,7 @@ public class PlayerCar : MonoBehaviour {
             // still valid after SetActive(false).
             gameObject.SetActive(false);
             SingletonBehaviour<PlayerManager>.Instance.GeneratePlayerExplosion();
-            int num = DataController.gameMode == DataController.GameMode.ChaseDodge ? 59 : 95;
+            int num = DataController.gameMode == DataController.GameMode.CarVsCops ? 59 : 95;
             // Revive is offered only with revives left and a score above the mode threshold;
             // otherwise the game ends.
             if (SingletonBehaviour<DataController>.Instance.restReviveTimes>=1 && SingletonBehaviour<DataController>.Instance.GamePnlScore>num)

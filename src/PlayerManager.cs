@@ -34,10 +34,10 @@ public class PlayerManager : SingletonBehaviour<PlayerManager> {
     public void GeneratePlayer()
     {
         Debug.Log("generate palyer");
-        Vector3 initPos = DataController.gameMode == DataController.GameMode.ChaseDodge ? playerChaseInitPos : playerLoopInitPos;
+        Vector3 initPos = DataController.gameMode == DataController.GameMode.CarVsCops ? playerChaseInitPos : playerLoopInitPos;
         // The second BoxCollider is enabled only in ChaseDodge; component order on the prefab
         // matters.
-        player.GetComponents<BoxCollider>()[1].enabled = DataController.gameMode == DataController.GameMode.ChaseDodge ? true : false;
+        player.GetComponents<BoxCollider>()[1].enabled = DataController.gameMode == DataController.GameMode.CarVsCops ? true : false;
         player.HideTrail();
         // Toggling off and on forces OnEnable on PlayerCar and PlayerMove, resetting health, fever
         // and velocity.

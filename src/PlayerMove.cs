@@ -34,7 +34,7 @@ public class PlayerMove : MonoBehaviour {
             SetCurentRotAngle();
         }
 
-        if (DataController.gameMode==DataController.GameMode.ChaseDodge)
+        if (DataController.gameMode==DataController.GameMode.CarVsCops)
         {
             ChaseModeMove();
         }
@@ -84,7 +84,7 @@ public class PlayerMove : MonoBehaviour {
                 transform.Rotate(0, currentRotAngle * rotateLerpSpeed * Time.deltaTime, 0);
                 currentRotAngle = Mathf.Lerp(currentRotAngle, 0, rotateLerpSpeed * Time.deltaTime * 0.5f);
             }
-            else if (DataController.gameMode==DataController.GameMode.ChaseDodge && DataController.operateMode==DataController.OperateMode.OnHand)
+            else if (DataController.gameMode==DataController.GameMode.CarVsCops && DataController.operateMode==DataController.OperateMode.OneHand)
             {
                 Vector3 direction = new Vector3(SingletonBehaviour<SteeringWheel>.Instance.joyStickDir.x, 0, 
                     SingletonBehaviour<SteeringWheel>.Instance.joyStickDir.y);

@@ -64,7 +64,7 @@ public class RevivePnl : BasePanel
         // The steering wheel is hidden behind the panel in LoopDrive steering mode and restored on
         // closing.
         if (DataController.gameMode == DataController.GameMode.LoopDrive &&
-            DataController.operateMode == DataController.OperateMode.Steering)
+            DataController.operateMode == DataController.OperateMode.OneHand)
         {
             SteeringWheel.Instance.GetComponent<CanvasGroup>().alpha = 0;
         }
@@ -80,7 +80,7 @@ public class RevivePnl : BasePanel
         base.OnPanelClosing();
 
         if (DataController.gameMode == DataController.GameMode.LoopDrive &&
-            DataController.operateMode == DataController.OperateMode.Steering)
+            DataController.operateMode == DataController.OperateMode.OneHand)
         {
             SteeringWheel.Instance.GetComponent<CanvasGroup>().alpha = 1;
         }

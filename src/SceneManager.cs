@@ -43,9 +43,10 @@ public class SceneManager : SingletonBehaviour<SceneManager> {
     /// </summary>
     public void Reset()
     {
-        if (DataController.gameMode==DataController.GameMode.ChaseDodge)
+        if (DataController.gameMode==DataController.GameMode.CarVsCops)
         {
             driveModeGround.SetActive(false);
+            GenerateScene();
         }
         else if(DataController.gameMode==DataController.GameMode.LoopDrive)
         {
@@ -60,10 +61,13 @@ public class SceneManager : SingletonBehaviour<SceneManager> {
 
     public void GenerateScene()
     {
+        DestroyScene();
+        ground = Instantiate(chaseModeGround, chaseModeGroundInitPos, Quaternion.identity);
     }
 
     public void DestroyScene()
     {
+        Destroy(ground);
     }
 
     public Transform GetLoopCenterTransform()

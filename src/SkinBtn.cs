@@ -41,7 +41,7 @@ public class SkinBtn : MonoBehaviour
             // Too few coins leaves everything unchanged.
             if (_clickedSkinPrice <= coinNum)
             {
-                // Runs before the price is deducted, so listeners read the unchanged total.
+                PlayerPrefs.SetInt("CoinsNum", coinNum - _clickedSkinPrice);
                 UIMessager.Instance.CostCoin();
                 //改变这个皮肤的解锁状态
                 PlayerPrefs.SetInt("SkinBtnLockState",

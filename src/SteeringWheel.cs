@@ -40,7 +40,7 @@ public class SteeringWheel : SingletonBehaviour<SteeringWheel>
         {
             GetComponent<CanvasGroup>().alpha = 0;
         }
-        else if (DataController.operateMode == DataController.OperateMode.OneHand && DataController.gameMode == DataController.GameMode.FreeDrive)
+        else if (DataController.operateMode == DataController.OperateMode.OneHand && DataController.gameMode == DataController.GameMode.CarVsCops)
         {
             GetComponent<CanvasGroup>().alpha = 0;
         }
@@ -82,7 +82,7 @@ public class SteeringWheel : SingletonBehaviour<SteeringWheel>
         {
             return;
         }
-        if (DataController.operateMode == DataController.OperateMode.OneHand && DataController.gameMode == DataController.GameMode.FreeDrive)
+        if (DataController.operateMode == DataController.OperateMode.OneHand && DataController.gameMode == DataController.GameMode.CarVsCops)
         {
             RotateJoyStick();
         }

@@ -118,7 +118,7 @@ public class UIMessager : SingletonBehaviour<UIMessager>
         }
         DataController.gameState = DataController.GameState.GameOver;
         DataController.topPanel = DataController.TopPanel.GameOver;
-        if (DataController.gameMode == DataController.GameMode.CarVSCops)
+        if (DataController.gameMode == DataController.GameMode.CarVsCops)
         {
             Advertisement.Instance.SubmitScore(
             0, PlayerPrefs.GetInt("BestScore", 0));

@@ -1,0 +1,74 @@
+using System;
+using System.IO;
+using System.Reflection;
+using Example;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Starts the example's scene as the example does and plays the player's commands; the game's
+    /// statics are set back to their first values between tests, and no script may throw.
+    /// </summary>
+    public abstract class GameTest : IDisposable
+    {
+        readonly TextWriter console = Console.Out;
+        protected readonly StringWriter output = new StringWriter();
+
+        protected void Launch(bool firstLaunch = true, string language = "en_US.UTF-8")
+        {
+            Console.SetOut(output);
+            Environment.SetEnvironmentVariable("LANG", language);
+            Host.Reset(firstLaunch);
+            foreach (Type type in typeof(DataController).Assembly.GetTypes())
+            {
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                {
+                    if (!field.IsLiteral && !field.IsInitOnly && !type.IsGenericTypeDefinition)
+                    {
+                        field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+                    }
+                }
+                if (!type.IsGenericTypeDefinition && type.TypeInitializer != null)
+                {
+                    type.TypeInitializer.Invoke(null, null);
+                }
+            }
+            Scene.Build();
+            Host.Load();
+        }
+
+        protected void Play(params string[] commands)
+        {
+            foreach (string command in commands)
+            {
+                Commands.Run(command);
+            }
+        }
+
+        protected static T Find<T>(string name)
+        {
+            return Commands.Find(name).GetComponent<T>();
+        }
+
+        protected static string TextOf(string name)
+        {
+            return Find<Text>(name).text;
+        }
+
+        protected static bool Shows(string panel)
+        {
+            return Find<CanvasGroup>(panel).alpha > 0;
+        }
+
+        public void Dispose()
+        {
+            Console.SetOut(console);
+            Assert.Equal(0, Host.Errors);
+        }
+    }
+}
