@@ -171,7 +171,7 @@ namespace Example
             AudioSource music = AudioController.Instance.musicSource;
             Console.WriteLine("world: skybox " + (RenderSettings.skybox == null ? "none" : RenderSettings.skybox.name)
                 + ", camera " + Camera.main.transform.position + ", music " + (music.isPlaying ? "playing" : "stopped") + (music.mute ? " (muted)" : string.Empty));
-            int skidMarksLeft = 0;
+            int skidMarksOnWheels = 0, skidMarksLeft = 0;
             foreach (GameObject go in Host.Objects)
             {
                 if (!go.activeInHierarchy)
@@ -196,12 +196,13 @@ namespace Example
                     Console.WriteLine("  shop " + go.name + ": car " + go.GetComponent<ShopScrollItem>().skinIndexTxt.text + " at x "
                         + go.transform.localPosition.x.ToString("F2", CultureInfo.InvariantCulture) + (go.transform.localScale.x > 1.1f ? " (centred)" : string.Empty));
                 }
-                else if (go.name == "SkidMark(Clone)" && go.transform.parent == null)
+                else if (go.name == "SkidMark(Clone)")
                 {
-                    skidMarksLeft++;
+                    skidMarksOnWheels += go.transform.parent != null ? 1 : 0;
+                    skidMarksLeft += go.transform.parent == null ? 1 : 0;
                 }
             }
-            Console.WriteLine("  skid marks left on the ground: " + skidMarksLeft);
+            Console.WriteLine("  skid marks: " + skidMarksOnWheels + " on the wheels, " + skidMarksLeft + " left on the ground");
         }
 
         static void ShowUi(Transform parent, string indent)

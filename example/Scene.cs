@@ -274,8 +274,8 @@ namespace Example
             scene.driveModeGround = driveGround;
             GameObject ring = Model("Ring", driveGround, null);
             Box(ring, new Vector3(16, 0.2f, 16), false).center = new Vector3(0, -0.1f, 0);
-            Wall("InnerWall", driveGround, true, 3.3f, 20);
-            Wall("OuterWall", driveGround, false, 6.7f, 40);
+            Wall("InnerWall", driveGround, true, 3f, 20);
+            Wall("OuterWall", driveGround, false, 7f, 44);
             scene.obstacleCenter = Node("ObstacleCenter", driveGround).transform;
             foreach (float angle in new[] { 60f, 180f, 300f })
             {

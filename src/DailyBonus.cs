@@ -24,7 +24,7 @@ public class DailyBonus : BasePanel
 
     public override void EscClickEvent()
     {
-        if (DataController.topPanel == DataController.TopPanel.MainMenu)
+        if (DataController.topPanel == DataController.TopPanel.MainMenu && GetComponent<CanvasGroup>().blocksRaycasts)
         {
             OnPanelClosing();
             SingletonBehaviour<UIManager>.Instance.ShowMainMenuPnl();

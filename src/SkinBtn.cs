@@ -45,7 +45,7 @@ public class SkinBtn : MonoBehaviour
                 UIMessager.Instance.CostCoin();
                 //改变这个皮肤的解锁状态
                 PlayerPrefs.SetInt("SkinBtnLockState",
-                PlayerPrefs.GetInt("SkinBtnLockState") | (1 << _clickedSkinBtnIndex));
+                PlayerPrefs.GetInt("SkinBtnLockState", 0b1) | (1 << _clickedSkinBtnIndex));
                 SetThisSkinToBeSelected();
                 ShowSkinBtnAccordingThisBtnState();
             }

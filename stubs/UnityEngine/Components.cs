@@ -358,7 +358,7 @@ namespace UnityEngine
 
         public void PlayOneShot(AudioClip oneShot)
         {
-            Console.WriteLine("audio: " + (mute ? "(muted) " : string.Empty) + oneShot.name);
+            Console.WriteLine("audio: " + oneShot.name);
         }
     }
 
