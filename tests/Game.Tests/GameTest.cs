@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Example;
 using UnityEngine;
@@ -19,11 +21,18 @@ namespace Game.Tests
         readonly TextWriter console = Console.Out;
         protected readonly StringWriter output = new StringWriter();
 
-        protected void Launch(bool firstLaunch = true, string language = "en_US.UTF-8")
+        /// <summary>
+        /// Starts the game; saved, when given, writes what an earlier session stored.
+        /// </summary>
+        protected void Launch(bool firstLaunch = true, string language = "en_US.UTF-8", Action saved = null)
         {
             Console.SetOut(output);
             Environment.SetEnvironmentVariable("LANG", language);
             Host.Reset(firstLaunch);
+            if (saved != null)
+            {
+                saved();
+            }
             foreach (Type type in typeof(DataController).Assembly.GetTypes())
             {
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
@@ -48,6 +57,32 @@ namespace Game.Tests
             {
                 Commands.Run(command);
             }
+        }
+
+        /// <summary>
+        /// A first launch that collects the bonus, picks the mode and starts a run.
+        /// </summary>
+        protected void StartRun(string modeBtn, params string[] before)
+        {
+            Launch();
+            Play("wait 0.5", "touch 300 300", "release");
+            Play(before);
+            Play("click " + modeBtn, "click StartBtn");
+        }
+
+        protected static PlayerCar Player
+        {
+            get { return PlayerManager.Instance.GetPlayer(); }
+        }
+
+        protected static int Coins
+        {
+            get { return PlayerPrefs.GetInt("CoinsNum"); }
+        }
+
+        protected static List<GameObject> Active(string tag)
+        {
+            return Host.Objects.Where(go => go.tag == tag && go.activeInHierarchy).ToList();
         }
 
         protected static T Find<T>(string name)
