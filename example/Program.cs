@@ -27,7 +27,7 @@ namespace Example
 
     public static class Commands
     {
-        public const float FrameTime = 1f / 60;
+        const float FrameTime = 1f / 60;
         static readonly string[] worldTags = { "PlayerCar", "Enemy", "Helicopter", "Coin", "Obstacle" };
         static Vector2 touchPosition;
 

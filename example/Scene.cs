@@ -405,7 +405,7 @@ namespace Example
         static GameObject Effect(string name, GameObject parent)
         {
             GameObject go = Node(name, parent);
-            go.AddComponent<ParticleSystem>().Play();
+            go.AddComponent<ParticleSystem>();
             go.SetActive(false);
             return go;
         }
@@ -413,7 +413,7 @@ namespace Example
         static GameObject Explosion(string name, GameObject parent)
         {
             GameObject go = Node(name, parent);
-            go.AddComponent<ParticleSystem>().Play();
+            go.AddComponent<ParticleSystem>();
             go.AddComponent<DelayDestroyMyself>().delayDuration = 2;
             return go;
         }

@@ -197,11 +197,6 @@ namespace UnityEngine
             properties[propertyName] = value;
         }
 
-        public int GetInt(string propertyName)
-        {
-            return properties.TryGetValue(propertyName, out object i) ? (int)i : 0;
-        }
-
         public void EnableKeyword(string keyword)
         {
             keywords.Add(keyword);
@@ -273,16 +268,12 @@ namespace UnityEngine
         public float startLifetime = 5;
         public MainModule main = new MainModule();
 
-        public bool isPlaying { get; private set; }
-
         public void Play()
         {
-            isPlaying = true;
         }
 
         public void Stop()
         {
-            isPlaying = false;
         }
 
         public int GetParticles(Particle[] particles)

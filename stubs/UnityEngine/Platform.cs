@@ -104,9 +104,7 @@ namespace UnityEngine
 
     public enum SystemLanguage
     {
-        Chinese,
         ChineseSimplified,
-        ChineseTraditional,
         English
     }
 
