@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Shared game state: the mode, state, operate mode and top panel as statics, and the current
-/// run's score, revives and playing time. A run (StartSubGameEvent) starts with score 0, one
-/// revive and no time played.
+/// run's score, revives, playing time and wall lock. A run (StartSubGameEvent) starts with score
+/// 0, one revive, no time played and no wall lock.
 /// </summary>
 public class DataController : SingletonBehaviour<DataController>
 {
@@ -94,6 +94,7 @@ public class DataController : SingletonBehaviour<DataController>
         GamePnlScore = 0;
         restReviveTimes = 1;
         inGameTime = 0;
+        isLoopModeCollidingWall = false;
     }
 
     void Update()
