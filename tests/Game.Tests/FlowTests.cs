@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Text.RegularExpressions;
 using Example;
 using UnityEngine;
 using UnityEngine.UI;
@@ -31,11 +30,6 @@ namespace Game.Tests
                 Player.GetHurt();
                 Play("wait 1.05");
             }
-        }
-
-        int Count(string text)
-        {
-            return Regex.Matches(output.ToString(), Regex.Escape(text)).Count;
         }
 
         [Fact]
@@ -85,8 +79,7 @@ namespace Game.Tests
         [Fact]
         public void AfterFiveMissionsHalfAreOneRunMissionsWhoseProgressResetsAtEachOpening()
         {
-            Launch();
-            Play("wait 0.5", "touch 300 300", "release", "click CarVsCopsBtn");
+            Menu("click CarVsCopsBtn");
             for (int i = 0; i < 5; i++)
             {
                 Assert.True(PlayerPrefs.GetInt("challenge?tag=type") < 5);
@@ -203,7 +196,7 @@ namespace Game.Tests
         [Fact]
         public void GameOverShowsABannerAndAnInterstitialAtMostOnceInFiftySeconds()
         {
-            StartRun("CarVsCopsBtn", "click SettingBtn", "click NoColliderToggle", "click SettingCloseBtn");
+            StartRun("CarVsCopsBtn", noCollider);
             int banners = Count("activity: ShowAdmobBar()");
             Play("wait 50", "key E", "wait 2");
             Assert.Equal(banners + 1, Count("activity: ShowAdmobBar()"));

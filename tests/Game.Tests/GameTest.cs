@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using Example;
 using UnityEngine;
 using UnityEngine.UI;
@@ -59,15 +60,30 @@ namespace Game.Tests
             }
         }
 
+        protected static readonly string[] noCollider = { "click SettingBtn", "click NoColliderToggle", "click SettingCloseBtn" };
+
         /// <summary>
-        /// A first launch that collects the bonus, picks the mode and starts a run.
+        /// A first launch that collects the bonus on the main menu, then plays the commands.
         /// </summary>
-        protected void StartRun(string modeBtn, params string[] before)
+        protected void Menu(params string[] commands)
         {
             Launch();
             Play("wait 0.5", "touch 300 300", "release");
-            Play(before);
+            Play(commands);
+        }
+
+        /// <summary>
+        /// Menu, then picks the mode and starts a run.
+        /// </summary>
+        protected void StartRun(string modeBtn, params string[] before)
+        {
+            Menu(before);
             Play("click " + modeBtn, "click StartBtn");
+        }
+
+        protected int Count(string text)
+        {
+            return Regex.Matches(output.ToString(), Regex.Escape(text)).Count;
         }
 
         protected static PlayerCar Player

@@ -101,8 +101,7 @@ namespace Game.Tests
         [Fact]
         public void EscapeOnTheMainMenuOpensTheQuitPanelWhichEscapeClosesAndQuitEnds()
         {
-            Launch();
-            Play("wait 0.5", "touch 300 300", "release", "key Escape");
+            Menu("key Escape");
             Assert.True(Shows("QuitPnl"));
             Assert.Contains("activity: ShowAdmobRect()", output.ToString());
             Play("key Escape");
@@ -119,8 +118,7 @@ namespace Game.Tests
         [InlineData("CarVsCopsBtn", "SubModeStartPnl", "SubModeCloseBtn")]
         public void PanelsOpenFromTheMenuAndCloseBackToIt(string openBtn, string panel, string closeBtn)
         {
-            Launch();
-            Play("wait 0.5", "touch 300 300", "release");
+            Menu();
             foreach (string close in new[] { "key Escape", "click " + closeBtn })
             {
                 Play("click " + openBtn);
@@ -135,8 +133,7 @@ namespace Game.Tests
         [Fact]
         public void EachModeButtonOpensItsMissionAndSkipShowsTheNext()
         {
-            Launch();
-            Play("wait 0.5", "touch 300 300", "release", "click CarVsCopsBtn");
+            Menu("click CarVsCopsBtn");
             Assert.Equal(DataController.GameMode.CarVsCops, DataController.gameMode);
             Assert.Equal("MISSION 1", TextOf("MissionNumTxt"));
             Assert.Equal(PlayerPrefs.GetString("challenge?tag=mission"), TextOf("MissionContentTxt"));

@@ -11,8 +11,6 @@ namespace Game.Tests
     /// </summary>
     public class RunTests : GameTest
     {
-        static readonly string[] noCollider = { "click SettingBtn", "click NoColliderToggle", "click SettingCloseBtn" };
-
         static float Heading()
         {
             return Player.transform.eulerAngles.y;

@@ -1,6 +1,4 @@
 using System.Linq;
-using System.Text.RegularExpressions;
-using DG.Tweening;
 using Example;
 using UnityEngine;
 using UnityEngine.UI;
@@ -20,18 +18,6 @@ namespace Game.Tests
         {
             return Host.Objects.Single(go => go.GetComponent<ShopScrollItem>() != null && go.activeInHierarchy && go.transform.localScale.x > 1.1f)
                 .GetComponent<ShopScrollItem>().skinIndexTxt.text;
-        }
-
-        void Menu(params string[] commands)
-        {
-            Launch();
-            Play("wait 0.5", "touch 300 300", "release");
-            Play(commands);
-        }
-
-        int Count(string text)
-        {
-            return Regex.Matches(output.ToString(), Regex.Escape(text)).Count;
         }
 
         [Fact]

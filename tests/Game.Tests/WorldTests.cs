@@ -30,7 +30,7 @@ namespace Game.Tests
         [Fact]
         public void TheChaseGroundScrollsAndItsTilesWrapAroundTheCamera()
         {
-            StartRun("CarVsCopsBtn", "click SettingBtn", "click NoColliderToggle", "click SettingCloseBtn");
+            StartRun("CarVsCopsBtn", noCollider);
             Play("wait 25");
             ChaseModeGround ground = Host.Objects.Single(go => go.GetComponent<ChaseModeGround>() != null && go.activeInHierarchy).GetComponent<ChaseModeGround>();
             float cameraZ = CamManager.Instance.dadCamera.position.z;
@@ -104,7 +104,7 @@ namespace Game.Tests
         [Fact]
         public void PoolsHandOutOnlyInactiveObjectsAndCapTheCops()
         {
-            StartRun("CarVsCopsBtn", "click SettingBtn", "click NoColliderToggle", "click SettingCloseBtn");
+            StartRun("CarVsCopsBtn", noCollider);
             Assert.Null(PoolManager.Instance.SpawnFromPool("Coin", Vector3.zero, Quaternion.identity));
             Assert.Null(PoolManager.Instance.SpawnFromPool("Tank", Vector3.zero, Quaternion.identity));
             Assert.Contains("Warning: Pool with tag Tank doesn't exist!", output.ToString());
