@@ -184,12 +184,23 @@ namespace Example
                     PlayerCar car = go.GetComponent<PlayerCar>();
                     EnemyCar cop = go.GetComponent<EnemyCar>();
                     line += car != null ? " health " + car.currentHealth : cop != null ? " health " + cop.currentHealth : string.Empty;
+                    if (car != null)
+                    {
+                        Material paint = go.GetComponent<MeshRenderer>().sharedMaterials[0];
+                        Color glow = paint.GetColor("_EmissionColor");
+                        line += ", mesh " + go.GetComponent<MeshFilter>().sharedMesh.name + ", texture " + (paint.mainTexture == null ? "none" : paint.mainTexture.name)
+                            + (glow.ToString() != Color.clear.ToString() ? ", glow " + glow : string.Empty);
+                    }
                     line += go.tag == "Obstacle" ? " scale " + go.transform.localScale : string.Empty;
                     Console.WriteLine(line);
                 }
                 else if (go.GetComponent<ChaseModeGround>() != null || go.name == "DriveModeGround")
                 {
                     Console.WriteLine("  ground " + go.name);
+                }
+                else if (go.GetComponent<DelayDestroyMyself>() != null)
+                {
+                    Console.WriteLine("  explosion " + go.name + " at " + go.transform.position);
                 }
                 else if (go.GetComponent<ShopScrollItem>() != null)
                 {

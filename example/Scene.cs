@@ -274,8 +274,10 @@ namespace Example
             scene.driveModeGround = driveGround;
             GameObject ring = Model("Ring", driveGround, null);
             Box(ring, new Vector3(16, 0.2f, 16), false).center = new Vector3(0, -0.1f, 0);
-            Wall("InnerWall", driveGround, true, 3f, 20);
-            Wall("OuterWall", driveGround, false, 7f, 44);
+            // Walls of posts at radius 2.75 and 7.15 and obstacles 0.75 wide at radius 5 leave about
+            // 1.3 on either side of an obstacle for the car, 0.8 wide.
+            Wall("InnerWall", driveGround, true, 2.75f, 36);
+            Wall("OuterWall", driveGround, false, 7.15f, 94);
             scene.obstacleCenter = Node("ObstacleCenter", driveGround).transform;
             foreach (float angle in new[] { 60f, 180f, 300f })
             {
@@ -283,7 +285,7 @@ namespace Example
                 obstacle.tag = "Obstacle";
                 obstacle.transform.localPosition = Quaternion.Euler(0, angle, 0) * new Vector3(5, 0, 0);
                 obstacle.transform.localScale = Vector3.one * 1.5f;
-                Box(obstacle, Vector3.one, true);
+                Box(obstacle, Vector3.one * 0.5f, true);
                 obstacle.AddComponent<Obstacle>();
             }
             scene.loopCenter = Node("LoopCenter", driveGround).transform;
@@ -335,7 +337,7 @@ namespace Example
             // Pooled cops, missiles, the helicopter and coins.
             enemies.enemyInitPosOffsets = new[] { new Vector3(-12, 0, 12), new Vector3(12, 0, 12), new Vector3(-12, 0, -12), new Vector3(12, 0, -12) };
             enemies.enemyGoInSpeed = 2;
-            enemies.outerTraceSpeed = 40;
+            enemies.outerTraceSpeed = -40;
             enemies.innerTraceSpeed = 50;
             enemies.enemyLoopRotSpeed = 5;
             enemies.bigPoliceCarBornTime = 35;
@@ -429,14 +431,14 @@ namespace Example
         }
 
         /// <summary>
-        /// A ring wall of cubes, as trigger boxes on one object.
+        /// A ring wall of posts half a unit square and a unit high, as trigger boxes on one object.
         /// </summary>
         static void Wall(string name, GameObject parent, bool isInnerWall, float radius, int count)
         {
             GameObject wall = Node(name, parent);
             for (int i = 0; i < count; i++)
             {
-                Box(wall, Vector3.one, true).center = Quaternion.Euler(0, 360f * i / count, 0) * new Vector3(radius, 0.5f, 0);
+                Box(wall, new Vector3(0.5f, 1, 0.5f), true).center = Quaternion.Euler(0, 360f * i / count, 0) * new Vector3(radius, 0.5f, 0);
             }
             wall.AddComponent<PlayerCollision>().isInnerWall = isInnerWall;
         }

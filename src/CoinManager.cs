@@ -25,6 +25,11 @@ public class CoinManager : SingletonBehaviour<CoinManager>
 
     public void GenerateCoins()
     {
+        // Coins of the last run go back to the pool, so a run has only its own.
+        foreach (GameObject coin in SingletonBehaviour<PoolManager>.Instance.poolDictionary["Coin"])
+        {
+            coin.SetActive(false);
+        }
         if (DataController.gameMode == DataController.GameMode.CarVsCops)
         {
             // One coin per pooled object, indexed from 1, as GetNewCoinPos uses 1 to 8 for the
@@ -52,9 +57,8 @@ public class CoinManager : SingletonBehaviour<CoinManager>
             if (DataController.topPanel != DataController.TopPanel.InGame || 
                 DataController.gameMode != DataController.GameMode.LoopDrive)
             {
-                // This only yields one extra frame; the respawn check below still runs outside the
-                // game.
-                yield return null;
+                // Outside a Loop Drive run no coin is placed; the check waits for the next interval.
+                continue;
             }
 
             // A new coin is spawned only when none exists or the current one was disabled, keeping

@@ -109,6 +109,8 @@ public class EnemyCar : MonoBehaviour
         isHurt = false;
         timeSinceLastHurt = 0;
         currentHealth = enemyMaxHealth;
+        // The trails hidden at death show again once the pool has moved the car to its new spot.
+        Invoke("DelayShowTrail", 0.1f);
 
         // Missiles always show the hard damage effect from spawn, while cars start with both
         // effects hidden. Both effect objects must be assigned on every prefab or these lines

@@ -63,6 +63,15 @@ public class EnemyManager : SingletonBehaviour<EnemyManager>
 
     public void ResetEnemy()
     {
+        // Cops of the last run go back to the pool, so the counts below are in step with it also
+        // on Restart, which does not pass the sub-mode panel where EnemyCar hides them.
+        foreach (string enemyTag in new string[] { "SmallPoliceCar", "BigPoliceCar", "Missile" })
+        {
+            foreach (GameObject enemy in PoolManager.Instance.poolDictionary[enemyTag])
+            {
+                enemy.SetActive(false);
+            }
+        }
         existingSmallPoliceCarNum = 0;
         existingBigPoliceCarNum = 0;
         existingMissileNum = 0;

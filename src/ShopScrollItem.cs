@@ -54,6 +54,8 @@ public class ShopScrollItem : MonoBehaviour
         lastTargetPosX = currentTargetPosX;
         transform.localPosition = Vector3.zero;
         transform.localPosition += new Vector3(indexOffsetX, 0, 0);
+        // Back to normal size, so Update selects the car that is centred on this opening.
+        transform.localScale = Vector3.one;
         int usingSkinInt = PlayerPrefs.GetInt("UsingSkinIndex", 1);
         // Skin 1 is the default when nothing has been chosen yet.
         FocusToCar(usingSkinInt);

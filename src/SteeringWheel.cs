@@ -206,7 +206,7 @@ public class SteeringWheel : SingletonBehaviour<SteeringWheel>
         {
             centerStick.transform.position = Input.mousePosition;
             float disDir = Vector2.Distance(centerStick.anchoredPosition, joyStickBase.anchoredPosition);
-            Vector2 cenVector = new Vector2();
+            Vector2 cenVector = centerStick.anchoredPosition - joyStickBase.anchoredPosition;
             // The knob is held to joyStickRadius, so joyStickDir never gets longer than that.
             if (disDir > joyStickRadius)
             {
@@ -217,6 +217,8 @@ public class SteeringWheel : SingletonBehaviour<SteeringWheel>
             else if (disDir < minStickRadius)
             {
                 // 由半径求坐标（转正负由当前距离的坐标值）
+                // A knob still on the base keeps the last direction.
+                cenVector = disDir > 0 ? cenVector : (Vector2)joyStickDir.normalized * minStickRadius;
                 float xVal = minStickRadius * minStickRadius - cenVector.y * cenVector.y;
                 float xDir = 0;
                 if (cenVector.x <= 0)

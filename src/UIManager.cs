@@ -199,11 +199,20 @@ public class UIManager : SingletonBehaviour<UIManager>
     }
 
     /// <summary>
-    /// Raises StartSubGameEvent, so the run starts as from the sub-mode panel.
+    /// Raises StartSubGameEvent, so the run starts as from the sub-mode panel, whose opening also
+    /// sets one-run mission progress (Car vs Cops codes 5 to 9, Loop Drive 3 to 5) back to 0.
     /// </summary>
     void StartGameDirectly()
     {
         gameOverPnl.OnPanelClosing();
+        if (DataController.gameMode == DataController.GameMode.CarVsCops && PlayerPrefs.GetInt("challenge?tag=type") >= 5)
+        {
+            PlayerPrefs.SetInt("challenge?tag=current", 0);
+        }
+        else if (DataController.gameMode == DataController.GameMode.LoopDrive && PlayerPrefs.GetInt("challenge?tag2=type") >= 3)
+        {
+            PlayerPrefs.SetInt("challenge?tag2=current", 0);
+        }
         UIMessager.Instance.OnSubModePnlStartBtnClick();
     }
 

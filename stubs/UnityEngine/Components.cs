@@ -12,12 +12,49 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Checked as the box that holds the rotated, scaled box, in world space.
+    /// Touches other boxes as the rotated, scaled box that it is, in world space; raycasts meet
+    /// the axis-aligned box that holds it.
     /// </summary>
     public sealed class BoxCollider : Collider
     {
         public Vector3 center;
         public Vector3 size = Vector3.one;
+
+        /// <summary>
+        /// The box in world space: its middle, its x, y and z axes, and its half size along them.
+        /// </summary>
+        internal Vector3[] GetBox()
+        {
+            Quaternion rotation = transform.rotation;
+            return new[] { transform.TransformPoint(center), rotation * Vector3.right, rotation * Vector3.up, rotation * Vector3.forward, Vector3.Scale(transform.lossyScale, size * 0.5f) };
+        }
+
+        /// <summary>
+        /// Whether two boxes from GetBox overlap: none of the 15 axes of the separating-axis test
+        /// (each box's three axes and the crosses of one's with the other's) keeps them apart.
+        /// Boxes that only touch do not overlap.
+        /// </summary>
+        internal static bool Overlap(Vector3[] a, Vector3[] b)
+        {
+            for (int i = 0; i < 15; i++)
+            {
+                Vector3 axis = i < 3 ? a[i + 1] : i < 6 ? b[i - 2] : Vector3.Cross(a[(i - 6) / 3 + 1], b[(i - 6) % 3 + 1]);
+                // Crosses of parallel axes are no axis at all.
+                if (Vector3.Dot(axis, axis) > 1e-10f && Math.Abs(Vector3.Dot(b[0] - a[0], axis)) >= Reach(a, axis) + Reach(b, axis))
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// How far the box reaches from its middle along the axis, in the axis's lengths.
+        /// </summary>
+        static float Reach(Vector3[] box, Vector3 axis)
+        {
+            return Math.Abs(box[4].x * Vector3.Dot(box[1], axis)) + Math.Abs(box[4].y * Vector3.Dot(box[2], axis)) + Math.Abs(box[4].z * Vector3.Dot(box[3], axis));
+        }
 
         internal void GetBounds(out Vector3 min, out Vector3 max)
         {

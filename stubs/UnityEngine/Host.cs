@@ -545,11 +545,11 @@ namespace UnityEngine
             }
             List<BoxCollider> boxes = Colliders();
             int n = boxes.Count;
-            Vector3[] min = new Vector3[n], max = new Vector3[n];
+            Vector3[][] box = new Vector3[n][];
             bool[] body = new bool[n];
             for (int i = 0; i < n; i++)
             {
-                boxes[i].GetBounds(out min[i], out max[i]);
+                box[i] = boxes[i].GetBox();
                 for (Transform t = boxes[i].transform; t != null && !body[i]; t = t.parent)
                 {
                     body[i] = t.GetComponent<Rigidbody>() != null;
@@ -565,7 +565,7 @@ namespace UnityEngine
                     {
                         continue;
                     }
-                    bool overlap = min[i].x < max[j].x && min[j].x < max[i].x && min[i].y < max[j].y && min[j].y < max[i].y && min[i].z < max[j].z && min[j].z < max[i].z;
+                    bool overlap = BoxCollider.Overlap(box[i], box[j]);
                     bool was = contacts.Contains((a, b));
                     bool trigger = a.isTrigger || b.isTrigger;
                     string message = null;
@@ -587,8 +587,8 @@ namespace UnityEngine
                     {
                         SendToObject(a.gameObject, message, trigger ? (object)b : new Collision(b.gameObject));
                         SendToObject(b.gameObject, message, trigger ? (object)a : new Collision(a.gameObject));
-                        a.GetBounds(out min[i], out max[i]);
-                        b.GetBounds(out min[j], out max[j]);
+                        box[i] = a.GetBox();
+                        box[j] = b.GetBox();
                     }
                 }
             }

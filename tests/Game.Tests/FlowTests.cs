@@ -123,6 +123,8 @@ namespace Game.Tests
             Assert.True(Player.gameObject.activeSelf);
             Assert.Equal(3, UIManager.Instance.hearts.Count(heart => heart.activeSelf));
             Assert.NotEqual(Color.clear.ToString(), Player.GetComponent<Renderer>().material.GetColor("_EmissionColor").ToString());
+            Play("show");
+            Assert.Contains("texture carTexture1, glow RGBA(", output.ToString());
             Play("wait 1");
             Assert.Equal(Color.clear.ToString(), Player.GetComponent<Renderer>().material.GetColor("_EmissionColor").ToString());
             Crash(3);
@@ -174,9 +176,12 @@ namespace Game.Tests
             Assert.Equal(score, TextOf("GameOverScoreTxt"));
             Assert.Equal(score, TextOf("BestScoreTxt"));
             Assert.Contains("activity: SubmitScore(\"0," + score + "\")", output.ToString());
+            SaveMission(6, 100, 5);
             Play("click RestartBtn");
             Assert.True(Shows("GamePnl"));
             Assert.Equal("0", TextOf("ScoreTxt"));
+            Assert.Equal(EnemyManager.Instance.existingSmallPoliceCarNum, Active("Enemy").Count);
+            Assert.Equal(0, PlayerPrefs.GetInt("challenge?tag=current"));
             Crash(3);
             Play("wait 0.5");
             Assert.NotEqual(score, TextOf("GameOverScoreTxt"));

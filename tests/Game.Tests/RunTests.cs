@@ -62,7 +62,9 @@ namespace Game.Tests
             GameObject stick = Commands.Find("JoyStickBase");
             Assert.True(stick.activeSelf);
             Assert.Equal(new Vector2(200, 400).ToString(), ((Vector2)stick.transform.position).ToString());
-            Play("drag 300 400", "wait 1");
+            Play("wait 1");
+            Assert.Equal(0, Heading(), 1);
+            Play("drag 201 400", "wait 1");
             Assert.InRange(Heading(), 85, 95);
             Play("release");
             Assert.False(stick.activeSelf);
@@ -83,13 +85,15 @@ namespace Game.Tests
         public void CrashesCostHealthAndKillsInFeverAddComboTimesMultiplier()
         {
             StartRun("CarVsCopsBtn");
-            Play("wait 20");
+            Play("wait 14");
             Assert.InRange(Player.currentHealth, 1, 2);
             Assert.Equal(Player.currentHealth, UIManager.Instance.hearts.Count(heart => heart.activeSelf));
             Assert.Contains("audio: comboStart", output.ToString());
             Assert.Contains("audio: copCrash", output.ToString());
             Assert.StartsWith("COMBO x", TextOf("ComboTxt"));
             Assert.True(DataController.Instance.GamePnlScore > 40);
+            Play("wait 0.1");
+            Assert.All(Active("Enemy"), cop => Assert.True(cop.GetComponent<EnemyCar>().trailLeft.activeSelf));
         }
 
         [Fact]
@@ -114,7 +118,8 @@ namespace Game.Tests
         [Fact]
         public void ALoopDriveRunShowsTheRingAndScoresFiveASecond()
         {
-            StartRun("LoopDriveBtn");
+            StartRun("CarVsCopsBtn");
+            Play("wait 1", "key Escape", "wait 0.5", "click SubModeCloseBtn", "click LoopDriveBtn", "click StartBtn");
             Assert.True(SceneManager.Instance.driveModeGround.activeSelf);
             Assert.DoesNotContain(Host.Objects, go => go.GetComponent<ChaseModeGround>() != null && go.activeInHierarchy);
             Assert.NotEqual(0, SceneManager.Instance.obstacleCenter.eulerAngles.y);
@@ -145,9 +150,18 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AnObstacleSquashesAndRegrowsToOneAndAHalf()
+        public void ACarSteeredBesideAnObstaclePassesItAndOneOnItsLineSquashesIt()
         {
             StartRun("LoopDriveBtn");
+            SceneManager.Instance.obstacleCenter.rotation = Quaternion.identity;
+            Vector3 beside = Quaternion.Euler(0, 300, 0) * Vector3.right;
+            Player.transform.rotation = Quaternion.LookRotation(Vector3.Cross(Vector3.up, beside));
+            foreach (float radius in new[] { 3.7f, 6.3f })
+            {
+                Player.transform.position = beside * radius;
+                Play("wait 0.1");
+                Assert.Equal(3, Player.currentHealth);
+            }
             GameObject obstacle = Active("Obstacle")[0];
             obstacle.transform.position = Player.transform.position + Player.transform.forward * 1.5f;
             Play("wait 0.3");
@@ -170,6 +184,8 @@ namespace Game.Tests
             Play("key Escape");
             Assert.Empty(Active("Coin"));
             Play("wait 4.4");
+            Assert.Empty(Active("Coin"));
+            Play("click StartBtn");
             Assert.Single(Active("Coin"));
         }
 
@@ -184,6 +200,7 @@ namespace Game.Tests
             Play("wait 0.5");
             Assert.InRange(cop.transform.position.magnitude, 5.2f, 6.2f);
             Assert.True(Vector3.Distance(before, cop.transform.position) > 0.5f);
+            Assert.True(Vector3.Dot(cop.transform.forward, (cop.transform.position - before).normalized) > 0.9f);
             Play("wait 37");
             Assert.Single(Active("Helicopter"));
         }

@@ -34,6 +34,10 @@ namespace Game.Tests
             Play("click BuyBtn");
             Assert.Equal(40, Coins);
             Assert.True(Commands.Find("BuyBtn").activeSelf);
+            Play("click ShopCloseBtn", "click ShopBtn", "wait 0.1");
+            Assert.Equal("1", CentredCar());
+            Assert.True(Commands.Find("ChooseBtn").activeSelf);
+            Assert.False(Commands.Find("BuyBtn").activeSelf);
             Play("click ShopCloseBtn");
             Assert.False(UIManager.Instance.carsShopCamera.activeSelf);
             Play(testCoins);
@@ -44,6 +48,8 @@ namespace Game.Tests
             Play("click ChooseBtn", "click ShopCloseBtn", "click CarVsCopsBtn", "click StartBtn");
             Assert.Equal("car2", Player.GetComponent<MeshFilter>().sharedMesh.name);
             Assert.Equal("carTexture2", Player.GetComponent<MeshRenderer>().materials[0].mainTexture.name);
+            Play("show");
+            Assert.Contains("health 3, mesh car2, texture carTexture2", output.ToString());
         }
 
         [Fact]

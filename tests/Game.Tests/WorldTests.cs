@@ -79,6 +79,8 @@ namespace Game.Tests
             StartRun("CarVsCopsBtn");
             Play("wait 0.5", "key E");
             Assert.Single(Host.Objects, go => go.name == "PlayerExplosion(Clone)");
+            Play("show");
+            Assert.Contains("explosion PlayerExplosion(Clone) at", output.ToString());
             Play("wait 2.1");
             Assert.DoesNotContain(Host.Objects, go => go.name == "PlayerExplosion(Clone)");
             BtnPressedResize restart = Find<BtnPressedResize>("RestartBtn");
