@@ -64,8 +64,9 @@ public class EnemyManager : SingletonBehaviour<EnemyManager>
     public void ResetEnemy()
     {
         // Cops of the last run go back to the pool, so the counts below are in step with it also
-        // on Restart, which does not pass the sub-mode panel where EnemyCar hides them.
-        foreach (string enemyTag in new string[] { "SmallPoliceCar", "BigPoliceCar", "Missile" })
+        // on Restart, which does not pass the sub-mode panel where EnemyCar hides them. So does the
+        // helicopter, which hides only on Esc or at game over and would fly on after Pause, Menu.
+        foreach (string enemyTag in new string[] { "SmallPoliceCar", "BigPoliceCar", "Missile", "Helicopter" })
         {
             foreach (GameObject enemy in PoolManager.Instance.poolDictionary[enemyTag])
             {

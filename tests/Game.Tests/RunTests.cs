@@ -203,6 +203,8 @@ namespace Game.Tests
             Assert.True(Vector3.Dot(cop.transform.forward, (cop.transform.position - before).normalized) > 0.9f);
             Play("wait 37");
             Assert.Single(Active("Helicopter"));
+            Play("click PauseBtn", "click MenuBtn", "click StartBtn", "wait 1");
+            Assert.Empty(Active("Helicopter"));
         }
     }
 }
