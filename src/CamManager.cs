@@ -16,7 +16,7 @@ public class CamManager : SingletonBehaviour<CamManager>
 
     private Vector3 dadPos;
     private Vector3 shakePos;
-    private float timer;
+    private float timer = float.MaxValue;
 
     void Start ()
 	{
@@ -34,7 +34,8 @@ public class CamManager : SingletonBehaviour<CamManager>
 
     void LateUpdate()
     {
-        if (player == null)
+        // While a shake runs, the shake moves the camera.
+        if (player == null || timer <= shakeTime)
         {
             return;
         }
@@ -61,8 +62,8 @@ public class CamManager : SingletonBehaviour<CamManager>
             // Offset reaches up to twice shakeRadius around the position captured at shake start,
             // not the live follow position.
             Vector3 lerp = 2 * Random.insideUnitSphere * shakeRadius + shakePos;
-            // Moving a tenth of the way each frame smooths the jitter; LateUpdate still overrides
-            // the position while a player exists.
+            // Moving a tenth of the way each frame smooths the jitter; LateUpdate follows the
+            // player again once the shake ends.
             dadCamera.position = Vector3.Lerp(dadCamera.position, lerp, 0.1f);
             timer += Time.deltaTime;
             yield return null;

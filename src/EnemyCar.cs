@@ -147,7 +147,7 @@ public class EnemyCar : MonoBehaviour
             gameObject.SetActive(false);
         }
 
-        if(DataController.gameMode == DataController.GameMode.CarVsCops)
+        if(DataController.gameMode == DataController.GameMode.CarVsCops && player != null)
         {
             transform.Translate(Vector3.forward * moveSpeed * Time.deltaTime);
 

@@ -128,7 +128,7 @@ public class EnemyManager : SingletonBehaviour<EnemyManager>
             }
 
             // 小于一定的时间，不生成大警车
-            if (DataController.Instance.GetInGameTime() < bigPoliceCarBornTime && DataController.gameMode == DataController.GameMode.CarVsCops)
+            if (DataController.Instance.GetInGameTime() < bigPoliceCarBornTime)
             {
                 return;
             }

@@ -97,7 +97,8 @@ public class MissionManager : SingletonBehaviour<MissionManager>
             {
                 ShowMission();
                 // The one-second delay lets the full bar and the flashes show before the completed
-                // mission is replaced.
+                // mission is replaced, once: a call still due from an earlier opening is dropped.
+                CancelInvoke("MissionCompleteCreateNewMission");
                 Invoke("MissionCompleteCreateNewMission", 1);
                 twBar.Kill();
                 twBar = missionBar.DOFillAmount(1, 0.5f);
@@ -125,7 +126,7 @@ public class MissionManager : SingletonBehaviour<MissionManager>
                     float fillProcess = (float)PlayerPrefs.GetInt("challenge?tag=current") / (float)PlayerPrefs.GetInt("challenge?tag=max");
                     twBar.Kill();
                     missionBar.fillAmount = barProcess_1;
-                    missionBar.DOFillAmount(fillProcess, 0.5f);
+                    twBar = missionBar.DOFillAmount(fillProcess, 0.5f);
                     barProcess_1 = fillProcess;
                     Debug.Log("FillAmount: " + missionBar.fillAmount + " currentType: " + currentTypeIndex);
                 }
@@ -142,9 +143,10 @@ public class MissionManager : SingletonBehaviour<MissionManager>
             if (missionStateCompleted)
             {
                 ShowMission();
+                CancelInvoke("MissionCompleteCreateNewMission");
                 Invoke("MissionCompleteCreateNewMission", 1);
                 twBar.Kill();
-                missionBar.DOFillAmount(1, 0.5f);
+                twBar = missionBar.DOFillAmount(1, 0.5f);
                 ShowFinishMissionCoinEffect();
                 DOTween.Sequence().Append(missionBgImage.DOColor(Color.red, 0.3f)).Append(missionBgImage.DOColor(Color.white, 0.3f)).SetLoops(3, LoopType.Restart)
                     .OnComplete(() => { missionBar.DOFillAmount(0, 0.5f); });
@@ -164,7 +166,7 @@ public class MissionManager : SingletonBehaviour<MissionManager>
                     float fillProcess = (float)PlayerPrefs.GetInt("challenge?tag2=current") / (float)PlayerPrefs.GetInt("challenge?tag2=max");
                     twBar.Kill();
                     missionBar.fillAmount = barProcess_2;
-                    missionBar.DOFillAmount(fillProcess, 0.5f);
+                    twBar = missionBar.DOFillAmount(fillProcess, 0.5f);
                     barProcess_2 = fillProcess;
 
                 }
@@ -256,7 +258,7 @@ public class MissionManager : SingletonBehaviour<MissionManager>
 
             // Two loops of 0.25 s red and 0.25 s white: the popup is hidden after about one
             // second.
-            DOTween.Sequence().Append(missionCompletedPopUp.DOColor(Color.red, 0.25f)).Append(missionBgImage.DOColor(Color.white, 0.25f))
+            DOTween.Sequence().Append(missionCompletedPopUp.DOColor(Color.red, 0.25f)).Append(missionCompletedPopUp.DOColor(Color.white, 0.25f))
                 .SetLoops(2, LoopType.Restart).OnComplete(() => { missionCompletedPopUp.gameObject.SetActive(false); });
         }
         else
@@ -284,7 +286,7 @@ public class MissionManager : SingletonBehaviour<MissionManager>
             }
             AudioController.Instance.PlayEffectClip(AudioController.EffectType.MissionCompleted);
 
-            DOTween.Sequence().Append(missionCompletedPopUp.DOColor(Color.red, 0.25f)).Append(missionBgImage.DOColor(Color.white, 0.25f))
+            DOTween.Sequence().Append(missionCompletedPopUp.DOColor(Color.red, 0.25f)).Append(missionCompletedPopUp.DOColor(Color.white, 0.25f))
                 .SetLoops(2, LoopType.Restart).OnComplete(() => {missionCompletedPopUp.gameObject.SetActive(false); });
         }
 

@@ -101,5 +101,10 @@ public class PlayerCollision : MonoBehaviour {
                 SingletonBehaviour<DataController>.Instance.isLoopModeCollidingWall = false;
             }
         }
+        else
+        {
+            // The lock may have been ended by the other wall, so this wall's timer starts over too.
+            timeSinceCollidingWall = 0;
+        }
     }
 }

@@ -479,6 +479,11 @@ namespace UnityEngine
             invocations.Add(new Invocation { owner = owner, method = method, due = Time.time + time, repeatRate = repeatRate });
         }
 
+        internal static void CancelInvoke(MonoBehaviour owner, string method)
+        {
+            invocations.RemoveAll(invocation => invocation.owner == owner && invocation.method == method);
+        }
+
         /// <summary>
         /// Runs a coroutine to its next yield: null waits a frame, WaitForSeconds waits game time.
         /// </summary>

@@ -275,6 +275,11 @@ namespace UnityEngine
         {
             Host.AddInvoke(this, methodName, time, repeatRate);
         }
+
+        public void CancelInvoke(string methodName)
+        {
+            Host.CancelInvoke(this, methodName);
+        }
     }
 
     public sealed class Coroutine

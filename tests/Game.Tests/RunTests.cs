@@ -194,6 +194,7 @@ namespace Game.Tests
         {
             StartRun("LoopDriveBtn", noCollider);
             Play("wait 8");
+            Assert.DoesNotContain(Active("Enemy"), enemy => enemy.name.StartsWith("Big"));
             GameObject cop = Active("Enemy").First(enemy => enemy.name.StartsWith("Small"));
             Vector3 before = cop.transform.position;
             Assert.InRange(before.magnitude, 5.2f, 6.2f);
