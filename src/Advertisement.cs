@@ -128,6 +128,7 @@ public class Advertisement : MonoBehaviour {
         string content = type+","+score;
         AndroidJavaObject jStr = new AndroidJavaObject("java.lang.String",content);
         currentActivity.Call("SubmitScore",jStr);
+        jStr.Dispose();
     }
 	
     public void ShowLeaderboard(int type) {
@@ -135,5 +136,6 @@ public class Advertisement : MonoBehaviour {
         string content = type.ToString ();
         AndroidJavaObject jStr = new AndroidJavaObject ("java.lang.String", content);
         currentActivity.Call("ShowLeaderboard", jStr);
+        jStr.Dispose();
     }
 }

@@ -218,7 +218,7 @@ namespace UnityEngine
     /// A Java object: "java.lang.String" stands for its text, any other for the object itself, whose
     /// calls are printed with their arguments and answered with nothing.
     /// </summary>
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         protected readonly string className;
         readonly object[] args;
@@ -237,6 +237,13 @@ namespace UnityEngine
                 shown.Add(arg is AndroidJavaObject || arg is string ? "\"" + arg + "\"" : arg.ToString());
             }
             Console.WriteLine("activity: " + methodName + "(" + string.Join(", ", shown) + ")");
+        }
+
+        /// <summary>
+        /// Holds no Java reference here, so there is nothing to release.
+        /// </summary>
+        public void Dispose()
+        {
         }
 
         public override string ToString()
