@@ -7,7 +7,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Jobs 7 to 10: missions, revive, game over and pause.
+    /// Missions, revive, game over and pause.
     /// </summary>
     public class FlowTests : GameTest
     {

@@ -6,7 +6,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Jobs 1 to 4: launch, daily bonus, menus and Back, choosing a mode.
+    /// Launch, daily bonus, menus and Back, choosing a mode.
     /// </summary>
     public class MenuTests : GameTest
     {

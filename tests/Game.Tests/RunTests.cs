@@ -7,7 +7,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Jobs 5 and 6: the Car vs Cops and Loop Drive runs.
+    /// The Car vs Cops and Loop Drive runs.
     /// </summary>
     public class RunTests : GameTest
     {

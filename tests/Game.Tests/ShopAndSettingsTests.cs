@@ -7,7 +7,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Jobs 11 to 15: the car shop, free coins, sound and music, settings and test controls, and
+    /// The car shop, free coins, sound and music, settings and test controls, and
     /// the Android bridge.
     /// </summary>
     public class ShopAndSettingsTests : GameTest

@@ -8,7 +8,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Job 16, the world's effects, and the rules of pools, coin cells and wall turns.
+    /// The world's effects, and the rules of pools, coin cells and wall turns.
     /// </summary>
     public class WorldTests : GameTest
     {
