@@ -31,7 +31,7 @@ public class GameMessager : SingletonBehaviour<GameMessager>
 
         if (DataController.gameMode == DataController.GameMode.CarVsCops)
         {
-            // Board 0 takes the CarVSCops best score and board 1 the LoopDrive one; any other mode
+            // Board 0 takes the CarVsCops best score and board 1 the LoopDrive one; any other mode
             // submits nothing.
             Advertisement.Instance.SubmitScore(
             0, PlayerPrefs.GetInt("BestScore", 0));

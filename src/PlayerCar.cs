@@ -129,7 +129,7 @@ public class PlayerCar : MonoBehaviour {
         {
             timeSinceLastTimeScore += Time.deltaTime;
             timeSinceLastTimeSurvive += Time.deltaTime;
-            // ChaseDodge scores one point per second; other modes score every 0.2 s, five times as
+            // CarVsCops scores one point per second; other modes score every 0.2 s, five times as
             // fast.
             float rate = DataController.gameMode == DataController.GameMode.CarVsCops ? timeScoreRate : timeScoreRate/5;
             if (timeSinceLastTimeScore >= rate)

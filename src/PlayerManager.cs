@@ -35,7 +35,7 @@ public class PlayerManager : SingletonBehaviour<PlayerManager> {
     {
         Debug.Log("generate palyer");
         Vector3 initPos = DataController.gameMode == DataController.GameMode.CarVsCops ? playerChaseInitPos : playerLoopInitPos;
-        // The second BoxCollider is enabled only in ChaseDodge; component order on the prefab
+        // The second BoxCollider is enabled only in CarVsCops; component order on the prefab
         // matters.
         player.GetComponents<BoxCollider>()[1].enabled = DataController.gameMode == DataController.GameMode.CarVsCops ? true : false;
         player.HideTrail();

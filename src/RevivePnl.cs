@@ -61,7 +61,7 @@ public class RevivePnl : BasePanel
     {
         base.OnPanelShowing();
         ResetRevivePnlState();
-        // The steering wheel is hidden behind the panel in LoopDrive steering mode and restored on
+        // The steering wheel is hidden behind the panel in LoopDrive one-hand mode and restored on
         // closing.
         if (DataController.gameMode == DataController.GameMode.LoopDrive &&
             DataController.operateMode == DataController.OperateMode.OneHand)

@@ -34,7 +34,7 @@ public class SteeringWheel : SingletonBehaviour<SteeringWheel>
     /// </summary>
     public void OnGamePnlShowing()
     {
-        // The wheel is shown only in one-hand loop mode; two-hand and free-drive hide it with zero
+        // The wheel is shown only in one-hand loop mode; two-hand and CarVsCops hide it with zero
         // alpha.
         if (DataController.operateMode != DataController.OperateMode.OneHand)
         {
