@@ -44,13 +44,13 @@ public class CoinCollectingEffect : MonoBehaviour
         Debug.Log("particle reverse");
         // Array is sized to the system maximum so GetParticles can return every live particle.
         particles = new ParticleSystem.Particle[ps.main.maxParticles];
-        int partilceNum = ps.GetParticles(particles);
-        for (int i = 0; i < partilceNum; i++)
+        int particleNum = ps.GetParticles(particles);
+        for (int i = 0; i < particleNum; i++)
         {
             // Negating velocity sends each particle back along its outward path.
             particles[i].velocity = -particles[i].velocity;
         }
-        ps.SetParticles(particles, partilceNum);
+        ps.SetParticles(particles, particleNum);
     }
 
     void Update()

@@ -81,10 +81,10 @@ public class DailyBonusManager : SingletonBehaviour<DailyBonusManager>
 
     public void ConsecutiveDaysAddOne()
     {
-        int form = PlayerPrefs.GetInt(consecutiveLogInNum, 0) + 1;
+        int consecutiveDays = PlayerPrefs.GetInt(consecutiveLogInNum, 0) + 1;
         // After day 5 the streak wraps back to day 1, keeping the value inside the reward table.
-        form = form > 5 ? 1 : form;
-        PlayerPrefs.SetInt(consecutiveLogInNum, form);
+        consecutiveDays = consecutiveDays > 5 ? 1 : consecutiveDays;
+        PlayerPrefs.SetInt(consecutiveLogInNum, consecutiveDays);
     }
 
     public int GetCoinsNumAccordingConsecutiveDays()

@@ -232,26 +232,26 @@ public class EnemyCar : MonoBehaviour
             // degree per frame.
             transform.RotateAround(Vector3.zero, new Vector3(0, 1, 0), curTraceSpeed * 0.02f);    // 增加平稳性
 
-            Vector3 tempMose = transform.position - Vector3.zero;
-            tempMose.Normalize();
+            Vector3 radialDir = transform.position - Vector3.zero;
+            radialDir.Normalize();
 
-            Vector3 tempNormal = Vector3.zero;
+            Vector3 tangent = Vector3.zero;
 
             if (isInnerTrace)
             {
                 // The tangent is flipped for the inner ring, so the two rings face opposite ways.
-                tempNormal = -Vector3.Cross(tempMose, Vector3.up);
+                tangent = -Vector3.Cross(radialDir, Vector3.up);
             }
             else
             {
-                tempNormal = Vector3.Cross(tempMose, Vector3.up);
+                tangent = Vector3.Cross(radialDir, Vector3.up);
             }
 
             // A max magnitude delta of 0 keeps the forward vector at unit length while it turns
             // toward the tangent.
-            Vector3 _newForward = Vector3.RotateTowards(transform.forward, tempNormal, 
+            Vector3 newForward = Vector3.RotateTowards(transform.forward, tangent, 
                 EnemyManager.Instance.enemyLoopRotSpeed * Time.deltaTime, 0.0f);
-            transform.rotation = Quaternion.LookRotation(_newForward);
+            transform.rotation = Quaternion.LookRotation(newForward);
              
         }
 

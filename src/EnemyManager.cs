@@ -196,21 +196,21 @@ public class EnemyManager : SingletonBehaviour<EnemyManager>
     {
         if(DataController.gameMode == DataController.GameMode.CarVsCops)
         {
-            Vector3 bornedPos = Vector3.zero;
+            Vector3 bornPos = Vector3.zero;
             if(PlayerManager.Instance.GetPlayer() != null)
             {
                 // Spawns at a random preset offset from the player. The offsets array must not be
                 // empty, or Random.Range(0,0) makes the index throw.
-                bornedPos = PlayerManager.Instance.GetPlayer().transform.position +
+                bornPos = PlayerManager.Instance.GetPlayer().transform.position +
                     enemyInitPosOffsets[Random.Range(0, enemyInitPosOffsets.Length)];
             }
             else
             {
-                bornedPos = Vector3.zero;
+                bornPos = Vector3.zero;
             }
 
 
-            return bornedPos;
+            return bornPos;
         }
         else
         {

@@ -27,8 +27,8 @@ public class MissionManager : SingletonBehaviour<MissionManager>
     /// Last fill shown for each mode, so the bar animates from the previous value instead of from
     /// zero.
     /// </summary>
-    float barProcess_1;
-    float barProcess_2;//recode fillamount
+    float barProgress_1;
+    float barProgress_2;//recorded fillAmount
 
     [Header("mission Area---")]
     public Image missionBgImage;
@@ -50,15 +50,15 @@ public class MissionManager : SingletonBehaviour<MissionManager>
     /// One slot longer than effectCoins; only the first effectCoins.Length entries are filled and
     /// read.
     /// </summary>
-    Vector3[] initPostions;
+    Vector3[] initPositions;
 
     public override void Awake()
     {
         base.Awake();
         // A stored value of 0 means no mission has been made yet, so the first mission is built
         // for both modes.
-        int i = PlayerPrefs.GetInt("MissionNumber", 0);
-        if (i == 0)//new player
+        int missionNumber = PlayerPrefs.GetInt("MissionNumber", 0);
+        if (missionNumber == 0)//new player
         {
             // CreateMission branches on the global gameMode, so it is switched before each call.
             // CarVsCops is set last and stays as the current mode.
@@ -75,10 +75,10 @@ public class MissionManager : SingletonBehaviour<MissionManager>
 
         // Start positions are cached here so every coin burst can move the coins back before
         // flying them to coinDestination.
-        initPostions = new Vector3[effectCoins.Length + 1];
-        for (int i1 = 0; i1 < effectCoins.Length; i1++)
+        initPositions = new Vector3[effectCoins.Length + 1];
+        for (int i = 0; i < effectCoins.Length; i++)
         {
-            initPostions[i1] = effectCoins[i1].position;
+            initPositions[i] = effectCoins[i].position;
         }
 
     }
@@ -123,11 +123,11 @@ public class MissionManager : SingletonBehaviour<MissionManager>
                 {
                     // Example: current 6 and max 12 give a fill of 0.5. A max of 0 gives a float
                     // division of 0 by 0 or n by 0, which is NaN or infinity.
-                    float fillProcess = (float)PlayerPrefs.GetInt("challenge?tag=current") / (float)PlayerPrefs.GetInt("challenge?tag=max");
+                    float fillProgress = (float)PlayerPrefs.GetInt("challenge?tag=current") / (float)PlayerPrefs.GetInt("challenge?tag=max");
                     twBar.Kill();
-                    missionBar.fillAmount = barProcess_1;
-                    twBar = missionBar.DOFillAmount(fillProcess, 0.5f);
-                    barProcess_1 = fillProcess;
+                    missionBar.fillAmount = barProgress_1;
+                    twBar = missionBar.DOFillAmount(fillProgress, 0.5f);
+                    barProgress_1 = fillProgress;
                     Debug.Log("FillAmount: " + missionBar.fillAmount + " currentType: " + currentTypeIndex);
                 }
 
@@ -163,11 +163,11 @@ public class MissionManager : SingletonBehaviour<MissionManager>
                 }
                 else
                 {
-                    float fillProcess = (float)PlayerPrefs.GetInt("challenge?tag2=current") / (float)PlayerPrefs.GetInt("challenge?tag2=max");
+                    float fillProgress = (float)PlayerPrefs.GetInt("challenge?tag2=current") / (float)PlayerPrefs.GetInt("challenge?tag2=max");
                     twBar.Kill();
-                    missionBar.fillAmount = barProcess_2;
-                    twBar = missionBar.DOFillAmount(fillProcess, 0.5f);
-                    barProcess_2 = fillProcess;
+                    missionBar.fillAmount = barProgress_2;
+                    twBar = missionBar.DOFillAmount(fillProgress, 0.5f);
+                    barProgress_2 = fillProgress;
 
                 }
 
@@ -198,7 +198,7 @@ public class MissionManager : SingletonBehaviour<MissionManager>
         for (int i = 0; i < effectCoins.Length; i++)
         {
             effectCoins[i].gameObject.SetActive(true);
-            effectCoins[i].position = initPostions[i];
+            effectCoins[i].position = initPositions[i];
             if (i == 0)
             {
                 effectCoins[i].DOMove(coinDestination.position, 1, false).OnComplete(() =>
@@ -343,7 +343,7 @@ public class MissionManager : SingletonBehaviour<MissionManager>
             PlayerPrefs.SetInt("MissionStateCompleted", 0);
             twBar.Kill();
             missionBar.fillAmount = 0;
-            barProcess_1 = 0;
+            barProgress_1 = 0;
             bool itIsNoob = PlayerPrefs.GetInt("I_am_noob", 0) == 0;
 
             // Example: mission number 7 gives index 6, and 6 % 5 = 1, a survive mission.
@@ -461,7 +461,7 @@ public class MissionManager : SingletonBehaviour<MissionManager>
             PlayerPrefs.SetInt("MissionStateCompleted_2", 0);
             twBar.Kill();
             missionBar.fillAmount = 0;
-            barProcess_2 = 0;
+            barProgress_2 = 0;
             bool itIsNoob = PlayerPrefs.GetInt("I_am_noob_2", 0) == 0;
 
             int configIndex = PlayerPrefs.GetInt("MissionNumber_2", 1) - 1;//this num minus 1 is because we want from the 0th mission to started
@@ -554,35 +554,35 @@ public class MissionManager : SingletonBehaviour<MissionManager>
     {
         if (DataController.gameMode == DataController.GameMode.CarVsCops)
         {
-            bool missionYestard = false;
+            bool missionMatches = false;
             var currentTypeIndex = PlayerPrefs.GetInt("challenge?tag=type");
             switch (mType)
             {
                 case MissionType.DestroyOneCop:
                     if (currentTypeIndex == 0 || currentTypeIndex == 5)
-                        missionYestard = true;
+                        missionMatches = true;
                     break;
                 case MissionType.SurviveOneSecond:
                     if (currentTypeIndex == 1 || currentTypeIndex == 6)
-                        missionYestard = true;
+                        missionMatches = true;
                     break;
                 case MissionType.GetOneCoin:
                     if (currentTypeIndex == 2 || currentTypeIndex == 7)
-                        missionYestard = true;
+                        missionMatches = true;
                     break;
                 case MissionType.GetOneScore:
                     if (currentTypeIndex == 3 || currentTypeIndex == 8)
-                        missionYestard = true;
+                        missionMatches = true;
                     break;
                 case MissionType.ActivateOneCombo:
                     if (currentTypeIndex == 4 || currentTypeIndex == 9)
-                        missionYestard = true;
+                        missionMatches = true;
                     break;
                 default:
                     Debug.LogWarning("no this type: " + mType);
                     break;
             }
-            if (!missionYestard) return;
+            if (!missionMatches) return;
 
             var missionStateCompleted = PlayerPrefs.GetInt("MissionStateCompleted", 0) == 1;
             // This guard keeps ChallengeCompleted from firing again, and the mission number from
@@ -600,27 +600,27 @@ public class MissionManager : SingletonBehaviour<MissionManager>
         }
         else if (DataController.gameMode == DataController.GameMode.LoopDrive)
         {
-            bool missionYestard = false;
+            bool missionMatches = false;
             var currentTypeIndex = PlayerPrefs.GetInt("challenge?tag2=type");
             switch (mType)
             {
                 case MissionType.SurviveOneSecond:
                     if (currentTypeIndex == 0 || currentTypeIndex == 3)
-                        missionYestard = true;
+                        missionMatches = true;
                     break;
                 case MissionType.GetOneCoin:
                     if (currentTypeIndex == 1 || currentTypeIndex == 4)
-                        missionYestard = true;
+                        missionMatches = true;
                     break;
                 case MissionType.GetOneScore:
                     if (currentTypeIndex == 2 || currentTypeIndex == 5)
-                        missionYestard = true;
+                        missionMatches = true;
                     break;
                 default:
                     Debug.LogWarning("no this type: " + mType);
                     break;
             }
-            if (!missionYestard) return;
+            if (!missionMatches) return;
 
             var missionStateCompleted = PlayerPrefs.GetInt("MissionStateCompleted_2", 0) == 1;
             if (missionStateCompleted) return;

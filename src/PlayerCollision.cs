@@ -15,7 +15,7 @@ public class PlayerCollision : MonoBehaviour {
     /// Seconds steering input stays locked after a wall hit unless the car returns to the ring band
     /// first.
     /// </summary>
-    public const float clidTime = 1.5f;
+    public const float wallLockTime = 1.5f;
     float timeSinceCollidingWall;
     float turnAngle=0;
 
@@ -86,7 +86,7 @@ public class PlayerCollision : MonoBehaviour {
         if (SingletonBehaviour<DataController>.Instance.isLoopModeCollidingWall)
         {
             timeSinceCollidingWall += Time.deltaTime;
-            if (timeSinceCollidingWall>clidTime)
+            if (timeSinceCollidingWall>wallLockTime)
             {
                 timeSinceCollidingWall = 0;
                 SingletonBehaviour<DataController>.Instance.isLoopModeCollidingWall = false;

@@ -31,7 +31,7 @@ public class PlayerMove : MonoBehaviour {
         // Steering input is ignored while a wall-bounce turn is in progress.
         if (!SingletonBehaviour<DataController>.Instance.isLoopModeCollidingWall)
         {
-            SetCurentRotAngle();
+            SetCurrentRotAngle();
         }
 
         if (DataController.gameMode==DataController.GameMode.CarVsCops)
@@ -96,7 +96,7 @@ public class PlayerMove : MonoBehaviour {
         }
     }
 
-    void SetCurentRotAngle()
+    void SetCurrentRotAngle()
     {
         if (SingletonBehaviour<DataController>.Instance.isLoopModeCollidingWall)
         {

@@ -13,7 +13,7 @@ public class ShopScrollItem : MonoBehaviour
     public const float scrollSpeed = 200;
     public const float maxRightDistance = 5;
     public const float maxLeftDistance = -5;
-    private float interLenght;
+    private float interLength;
     private float indexOffsetX;
     private float currentTargetPosX;
     private float lastTargetPosX;
@@ -43,7 +43,7 @@ public class ShopScrollItem : MonoBehaviour
         // Slots sit 2 units apart centred on index 2, so slot 0 starts at -4 and slot 4 at +4.
         indexOffsetX = (_clickedSkinBtnIndex - 2) * lengthBetweenCars;
         // Five slots times 2 units: wrapping a slot by 10 moves it to the other end of the row.
-        interLenght = 10;
+        interLength = 10;
         // Slot 0 starts on skin 13 and slot 4 on skin 17; FocusToCar then shifts them from there.
         skinIndex = _clickedSkinBtnIndex + 13;
         skinIndexTxt.text = skinIndex.ToString();
@@ -69,8 +69,8 @@ public class ShopScrollItem : MonoBehaviour
     {
         // Skin 15 is treated as the resting centre, so focusing on skin 1 moves 14 steps to the
         // right and skin 30 moves 15 steps to the left.
-        int movetimes = (-carIndex + 15);
-        FocusToIndex(movetimes);
+        int moveTimes = (-carIndex + 15);
+        FocusToIndex(moveTimes);
     }
 
     /// <summary>
@@ -89,7 +89,7 @@ public class ShopScrollItem : MonoBehaviour
                 ///越界变换
                 if (transform.localPosition.x > maxRightDistance && skinIndex - 5 >= 1)
                 {
-                    transform.localPosition -= new Vector3(interLenght, 0, 0);
+                    transform.localPosition -= new Vector3(interLength, 0, 0);
                     skinIndex -= 5;
                 }
             }
@@ -101,7 +101,7 @@ public class ShopScrollItem : MonoBehaviour
                 transform.localPosition -= new Vector3(lengthBetweenCars, 0, 0);
                 if (transform.localPosition.x < maxLeftDistance && skinIndex + 5 <= 30)
                 {
-                    transform.localPosition += new Vector3(interLenght, 0, 0);
+                    transform.localPosition += new Vector3(interLength, 0, 0);
                     skinIndex += 5;
                 }
             }
@@ -130,7 +130,7 @@ public class ShopScrollItem : MonoBehaviour
         if (transform.localPosition.x > maxRightDistance && skinIndex - 5 >= 1)
         {
             Debug.Log(content.localPosition.x);
-            transform.localPosition -= new Vector3(interLenght, 0, 0);
+            transform.localPosition -= new Vector3(interLength, 0, 0);
             skinIndex -= 5;
             skinIndexTxt.text = skinIndex.ToString();
             ChangeSkinAndMesh(skinIndex);
@@ -138,7 +138,7 @@ public class ShopScrollItem : MonoBehaviour
         ///往左滑动的时候
         if (transform.localPosition.x < maxLeftDistance && skinIndex + 5 <= 30)
         {
-            transform.localPosition += new Vector3(interLenght, 0, 0);
+            transform.localPosition += new Vector3(interLength, 0, 0);
             skinIndex += 5;
             skinIndexTxt.text = skinIndex.ToString();
             ChangeSkinAndMesh(skinIndex);

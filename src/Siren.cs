@@ -7,7 +7,7 @@ public class Siren : MonoBehaviour
     /// </summary>
     public GameObject[] lights;
 
-    private int i = 0;
+    private int lightIndex = 0;
 
     void Start()
     {
@@ -21,12 +21,12 @@ public class Siren : MonoBehaviour
         {
             gameObj.SetActive(false);
         }
-        lights[i].SetActive(true);
-        i++;
+        lights[lightIndex].SetActive(true);
+        lightIndex++;
         // Only the first two lights ever flash; the array needs at least two entries.
-        if (i == 2)
+        if (lightIndex == 2)
         {
-            i = 0;
+            lightIndex = 0;
         }
     }
 }
