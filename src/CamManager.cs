@@ -61,10 +61,10 @@ public class CamManager : SingletonBehaviour<CamManager>
         {
             // Offset reaches up to twice shakeRadius around the position captured at shake start,
             // not the live follow position.
-            Vector3 lerp = 2 * Random.insideUnitSphere * shakeRadius + shakePos;
+            Vector3 shakeTarget = 2 * Random.insideUnitSphere * shakeRadius + shakePos;
             // Moving a tenth of the way each frame smooths the jitter; LateUpdate follows the
             // player again once the shake ends.
-            dadCamera.position = Vector3.Lerp(dadCamera.position, lerp, 0.1f);
+            dadCamera.position = Vector3.Lerp(dadCamera.position, shakeTarget, 0.1f);
             timer += Time.deltaTime;
             yield return null;
         }

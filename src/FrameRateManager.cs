@@ -3,7 +3,7 @@ using System.Collections;
 
 public class FrameRateManager : MonoBehaviour
 {
-    private float count;
+    private float fps;
 
     [Header("OnGUI for frame rate---")]
     public Color textColor = Color.white;//颜色
@@ -26,8 +26,8 @@ public class FrameRateManager : MonoBehaviour
     {
         while (true)
         {
-            count = 1 / Time.deltaTime;
-            label = string.Format("{0:N2}", count);// 格式化
+            fps = 1 / Time.deltaTime;
+            label = string.Format("{0:N2}", fps);// 格式化
 
             yield return new WaitForSeconds(0.2f);  // 因为写在Update里面显示的数字会一直变化，带有一定随机性，写在协程里是为了每隔0.2秒更新一次
         }

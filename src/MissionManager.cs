@@ -235,9 +235,9 @@ public class MissionManager : SingletonBehaviour<MissionManager>
             // While "I_am_noob" is 0 the player gets only the total-style missions. Once five
             // challenges are completed it becomes 1, and half the missions become one-run
             // variants.
-            bool afterNoob = PlayerPrefs.GetInt("I_am_noob", 0) == 0;
+            bool stillNoob = PlayerPrefs.GetInt("I_am_noob", 0) == 0;
 
-            if (afterNoob)
+            if (stillNoob)
             {
                 int noobNum = PlayerPrefs.GetInt("NoobCompleteChallengeTimes", 0) + 1;
                 PlayerPrefs.SetInt("NoobCompleteChallengeTimes", noobNum);
@@ -267,9 +267,9 @@ public class MissionManager : SingletonBehaviour<MissionManager>
             int currentMissionNumber = PlayerPrefs.GetInt("MissionNumber_2", 1) + 1;
             PlayerPrefs.SetInt("MissionNumber_2", currentMissionNumber);
             PlayerPrefs.SetInt("MissionStateCompleted_2", 1);
-            bool afterNoob = PlayerPrefs.GetInt("I_am_noob_2", 0) == 0;
+            bool stillNoob = PlayerPrefs.GetInt("I_am_noob_2", 0) == 0;
 
-            if (afterNoob)
+            if (stillNoob)
             {
                 int noobNum = PlayerPrefs.GetInt("NoobCompleteChallengeTimes_2", 0) + 1;
                 PlayerPrefs.SetInt("NoobCompleteChallengeTimes_2", noobNum);
@@ -348,7 +348,7 @@ public class MissionManager : SingletonBehaviour<MissionManager>
 
             // Example: mission number 7 gives index 6, and 6 % 5 = 1, a survive mission.
             int configIndex = PlayerPrefs.GetInt("MissionNumber", 1) - 1;//this num minus 1 is because we want from the 0th mission to started
-            int hardMode = configIndex % 5;//there are 5 missions
+            int missionCode = configIndex % 5;//there are 5 missions
             if (itIsNoob)//noob
             {
 
@@ -356,12 +356,12 @@ public class MissionManager : SingletonBehaviour<MissionManager>
             else//hard 50%
             {
                 // Adding 5 picks the one-run variant of the same kind.
-                hardMode = UnityEngine.Random.value < 0.5f ? hardMode : hardMode + 5;
+                missionCode = UnityEngine.Random.value < 0.5f ? missionCode : missionCode + 5;
 
             }
 
             int randomTotalNum = 0;
-            switch (hardMode)
+            switch (missionCode)
             {
                 case 0:
                     // Each goal is the last goal of that case plus a random step, so goals only
@@ -454,7 +454,7 @@ public class MissionManager : SingletonBehaviour<MissionManager>
             PlayerPrefs.SetString("challenge?tag=missionChinese", cnMissionStr);
             // This overwrites the enum value written in the switch with the 0..9 code that
             // OnMissionShowing and UpdateMission read.
-            PlayerPrefs.SetInt("challenge?tag=type", hardMode);
+            PlayerPrefs.SetInt("challenge?tag=type", missionCode);
         }
         else
         {
@@ -466,19 +466,19 @@ public class MissionManager : SingletonBehaviour<MissionManager>
 
             int configIndex = PlayerPrefs.GetInt("MissionNumber_2", 1) - 1;//this num minus 1 is because we want from the 0th mission to started
             // Example: mission number 5 gives index 4, and 4 % 3 = 1, a coin mission.
-            int hardMode = configIndex % 3;//there are 3 missions
+            int missionCode = configIndex % 3;//there are 3 missions
             if (itIsNoob)//noob
             {
 
             }
             else//hard 50%
             {
-                hardMode = UnityEngine.Random.value < 0.5f ? hardMode : hardMode + 3;
+                missionCode = UnityEngine.Random.value < 0.5f ? missionCode : missionCode + 3;
 
             }
 
             int randomTotalNum = 0;
-            switch (hardMode)
+            switch (missionCode)
             {
 
                 case 0:
@@ -539,7 +539,7 @@ public class MissionManager : SingletonBehaviour<MissionManager>
             PlayerPrefs.SetString("challenge?tag2=missionChinese", cnMissionStr);
             // This overwrites the kind index from the switch with the 0..5 code; values of 3 or
             // more are one-run goals.
-            PlayerPrefs.SetInt("challenge?tag2=type", hardMode);
+            PlayerPrefs.SetInt("challenge?tag2=type", missionCode);
         }
 
 

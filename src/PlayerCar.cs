@@ -289,10 +289,10 @@ public class PlayerCar : MonoBehaviour {
             // still valid after SetActive(false).
             gameObject.SetActive(false);
             SingletonBehaviour<PlayerManager>.Instance.GeneratePlayerExplosion();
-            int num = DataController.gameMode == DataController.GameMode.CarVsCops ? 59 : 95;
+            int reviveMinScore = DataController.gameMode == DataController.GameMode.CarVsCops ? 59 : 95;
             // Revive is offered only with revives left and a score above the mode threshold;
             // otherwise the game ends.
-            if (SingletonBehaviour<DataController>.Instance.restReviveTimes>=1 && SingletonBehaviour<DataController>.Instance.GamePnlScore>num)
+            if (SingletonBehaviour<DataController>.Instance.restReviveTimes>=1 && SingletonBehaviour<DataController>.Instance.GamePnlScore>reviveMinScore)
             {
                 SingletonBehaviour<DataController>.Instance.restReviveTimes--;
                 SingletonBehaviour<GameMessager>.Instance.GameToUI_TryToRevive();

@@ -26,7 +26,7 @@ public class ShopScrollItem : MonoBehaviour
     [Header("mesh and material --- ")]
     private Mesh carMesh;
     private Material carMaterial;
-    private int _clickedSkinBtnIndex;
+    private int slotIndex;
     private const float lengthBetweenCars = 2;
 
     private void Awake()
@@ -39,13 +39,13 @@ public class ShopScrollItem : MonoBehaviour
         carMaterial = transform.GetChild(0).GetComponent<MeshRenderer>().materials[0];
         content = GameObject.FindWithTag("Content").GetComponent<RectTransform>();
         content.localPosition = Vector3.zero;
-        GetClickedBtnIndexFromBtnName();
+        GetSlotIndexFromName();
         // Slots sit 2 units apart centred on index 2, so slot 0 starts at -4 and slot 4 at +4.
-        indexOffsetX = (_clickedSkinBtnIndex - 2) * lengthBetweenCars;
+        indexOffsetX = (slotIndex - 2) * lengthBetweenCars;
         // Five slots times 2 units: wrapping a slot by 10 moves it to the other end of the row.
         interLength = 10;
         // Slot 0 starts on skin 13 and slot 4 on skin 17; FocusToCar then shifts them from there.
-        skinIndex = _clickedSkinBtnIndex + 13;
+        skinIndex = slotIndex + 13;
         skinIndexTxt.text = skinIndex.ToString();
         ChangeSkinAndMesh(skinIndex);
         // Content is measured in UI units; dividing by scrollSpeed turns 200 UI units into 1 world
@@ -167,20 +167,20 @@ public class ShopScrollItem : MonoBehaviour
     }
 
     /// <summary>
-    /// 从点击的btnname获取点击的按钮的序号
+    /// The slot index from the object name.
     /// </summary>
-    private void GetClickedBtnIndexFromBtnName()
+    private void GetSlotIndexFromName()
     {
         // Relies on names such as "Item (3)"; a name with only one bracket would leave nothing
         // after the split and fail to parse.
         if (gameObject.name.Contains("(") || gameObject.name.Contains(")"))
         {
-            string skinIndex = gameObject.name.Split('(', ')')[1];
-            _clickedSkinBtnIndex = int.Parse(skinIndex);
+            string indexStr = gameObject.name.Split('(', ')')[1];
+            slotIndex = int.Parse(indexStr);
         }
         else
         {
-            _clickedSkinBtnIndex = 0;
+            slotIndex = 0;
         }
     }
 

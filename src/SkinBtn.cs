@@ -10,8 +10,8 @@ public class SkinBtn : MonoBehaviour
 
     public delegate void CostCoinDelegate(int coinsNum);
     public static event CostCoinDelegate CostCoinEvent;
-    private int _clickedSkinBtnIndex;
-    private int _clickedSkinPrice;
+    private int skinBtnIndex;
+    private int skinPrice;
     public Image skinSelectedImg;
     public Image skinLockedImg;
 
@@ -20,11 +20,11 @@ public class SkinBtn : MonoBehaviour
 
     void Start()
     {
-        GetClickedBtnIndexFromBtnName();
-        _clickedSkinPrice = DataController.Instance.skinPriceArray[_clickedSkinBtnIndex];
+        GetBtnIndexFromBtnName();
+        skinPrice = DataController.Instance.skinPriceArray[skinBtnIndex];
         if (skinPriceTxt != null)
         {
-            skinPriceTxt.text = _clickedSkinPrice.ToString();
+            skinPriceTxt.text = skinPrice.ToString();
         }
         ShowSkinBtnAccordingThisBtnState();
     }
@@ -35,17 +35,17 @@ public class SkinBtn : MonoBehaviour
 
         // Bit n of SkinBtnLockState is skin n's unlock flag; default 1 leaves only skin 0
         // unlocked, e.g. mask 5 unlocks skins 0 and 2.
-        if (((PlayerPrefs.GetInt("SkinBtnLockState", 0b1) >> _clickedSkinBtnIndex) % 2) == 0)
+        if (((PlayerPrefs.GetInt("SkinBtnLockState", 0b1) >> skinBtnIndex) % 2) == 0)
         {
             int coinNum = PlayerPrefs.GetInt("CoinsNum");
             // Too few coins leaves everything unchanged.
-            if (_clickedSkinPrice <= coinNum)
+            if (skinPrice <= coinNum)
             {
-                PlayerPrefs.SetInt("CoinsNum", coinNum - _clickedSkinPrice);
+                PlayerPrefs.SetInt("CoinsNum", coinNum - skinPrice);
                 UIMessager.Instance.CostCoin();
                 //改变这个皮肤的解锁状态
                 PlayerPrefs.SetInt("SkinBtnLockState",
-                PlayerPrefs.GetInt("SkinBtnLockState", 0b1) | (1 << _clickedSkinBtnIndex));
+                PlayerPrefs.GetInt("SkinBtnLockState", 0b1) | (1 << skinBtnIndex));
                 SetThisSkinToBeSelected();
                 ShowSkinBtnAccordingThisBtnState();
             }
@@ -61,25 +61,25 @@ public class SkinBtn : MonoBehaviour
 
     }
 
-    void GetClickedBtnIndexFromBtnName()
+    void GetBtnIndexFromBtnName()
     {
         // A name like "Skin (3)" gives index 3; a name without parentheses gives 0, and a
         // non-number between them makes int.Parse throw.
         if (gameObject.name.Contains("(") || gameObject.name.Contains(")"))
         {
             string[] numStr = gameObject.name.Split(new char[] { '(', ')' });
-            _clickedSkinBtnIndex = int.Parse(numStr[1]);
+            skinBtnIndex = int.Parse(numStr[1]);
         }
         else
         {
-            _clickedSkinBtnIndex = 0;
+            skinBtnIndex = 0;
         }
     }
 
 
     void ShowSkinBtnAccordingThisBtnState()
     {
-        if (((PlayerPrefs.GetInt("SkinBtnLockState", 0b1) >> _clickedSkinBtnIndex) % 2) == 0)
+        if (((PlayerPrefs.GetInt("SkinBtnLockState", 0b1) >> skinBtnIndex) % 2) == 0)
         {
             skinLockedImg.gameObject.SetActive(true);
             skinSelectedImg.gameObject.SetActive(false);
@@ -88,7 +88,7 @@ public class SkinBtn : MonoBehaviour
         else
         {
             skinLockedImg.gameObject.SetActive(false);
-            if (PlayerPrefs.GetInt("SelectedSkinIndex", 0) == _clickedSkinBtnIndex)
+            if (PlayerPrefs.GetInt("SelectedSkinIndex", 0) == skinBtnIndex)
             {
                 skinSelectedImg.gameObject.SetActive(true);
             }
@@ -105,7 +105,7 @@ public class SkinBtn : MonoBehaviour
         // Assumes sibling order matches skin index, since the old selection is found by child
         // position.
         transform.parent.GetChild(preSelectedIndex).GetComponent<SkinBtn>().skinSelectedImg.gameObject.SetActive(false);
-        PlayerPrefs.SetInt("SelectedSkinIndex", _clickedSkinBtnIndex);
+        PlayerPrefs.SetInt("SelectedSkinIndex", skinBtnIndex);
         skinSelectedImg.gameObject.SetActive(true);
 
     }

@@ -34,18 +34,18 @@ public class SkyBoxManager : SingletonBehaviour<SkyBoxManager>
         // Rotations depend on the material name, so renamed materials keep their default rotation.
         if (RenderSettings.skybox.name == "sunset")
         {
-            int type = Random.Range(0, sunsetArray.Length);
-            RenderSettings.skybox.SetInt("_Rotation", sunsetArray[type]);
+            int rotationIndex = Random.Range(0, sunsetArray.Length);
+            RenderSettings.skybox.SetInt("_Rotation", sunsetArray[rotationIndex]);
         }
         else if (RenderSettings.skybox.name == "snowMountain")
         {
-            int type = Random.Range(0, snowMountainArray.Length);
-            RenderSettings.skybox.SetInt("_Rotation", snowMountainArray[type]);
+            int rotationIndex = Random.Range(0, snowMountainArray.Length);
+            RenderSettings.skybox.SetInt("_Rotation", snowMountainArray[rotationIndex]);
         }
         else if (RenderSettings.skybox.name == "coolField")
         {
-            int type = Random.Range(0, coolFieldArray.Length);
-            RenderSettings.skybox.SetInt("_Rotation", coolFieldArray[type]);
+            int rotationIndex = Random.Range(0, coolFieldArray.Length);
+            RenderSettings.skybox.SetInt("_Rotation", coolFieldArray[rotationIndex]);
         }
     }
 

@@ -205,20 +205,20 @@ public class SteeringWheel : SingletonBehaviour<SteeringWheel>
         else if (Input.GetMouseButton(0) && stickInUse)
         {
             centerStick.transform.position = Input.mousePosition;
-            float disDir = Vector2.Distance(centerStick.anchoredPosition, joyStickBase.anchoredPosition);
+            float stickDistance = Vector2.Distance(centerStick.anchoredPosition, joyStickBase.anchoredPosition);
             Vector2 cenVector = centerStick.anchoredPosition - joyStickBase.anchoredPosition;
             // The knob is held to joyStickRadius, so joyStickDir never gets longer than that.
-            if (disDir > joyStickRadius)
+            if (stickDistance > joyStickRadius)
             {
                 //最大范围设置
                 cenVector = (centerStick.anchoredPosition - joyStickBase.anchoredPosition).normalized * joyStickRadius;
                 centerStick.anchoredPosition = (joyStickBase.anchoredPosition + cenVector);
             }
-            else if (disDir < minStickRadius)
+            else if (stickDistance < minStickRadius)
             {
                 // 由半径求坐标（转正负由当前距离的坐标值）
                 // A knob still on the base keeps the last direction.
-                cenVector = disDir > 0 ? cenVector : (Vector2)joyStickDir.normalized * minStickRadius;
+                cenVector = stickDistance > 0 ? cenVector : (Vector2)joyStickDir.normalized * minStickRadius;
                 float xVal = minStickRadius * minStickRadius - cenVector.y * cenVector.y;
                 float xDir = 0;
                 if (cenVector.x <= 0)
