@@ -71,7 +71,7 @@ public class Advertisement : MonoBehaviour {
     public void ShowInterstitialInDuration() {
         //判断两次插页广告显示的时间间隔
         _fullScreenAD_Duration = (Time.realtimeSinceStartup - _lastFullScreenADPlayTime);
-        if (_fullScreenAD_Duration >= (float)FULLSCREENAD_DURATION) {
+        if (_fullScreenAD_Duration >= FULLSCREENAD_DURATION) {
             Debug.Log("UNITY******显示inDuration插页广告");
             // Truncated to whole seconds, so the gap can be up to one second short, e.g. 120.9 is
             // stored as 120.

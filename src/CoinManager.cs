@@ -37,7 +37,7 @@ public class CoinManager : SingletonBehaviour<CoinManager>
             for (int i = 0; i < SingletonBehaviour<PoolManager>.Instance.poolDictionary["Coin"].Count; i++)
             {
                 Vector3 newPos = GetNewCoinPos(i + 1);
-                GameObject coin = SingletonBehaviour<PoolManager>.Instance.SpawnFromPool("Coin", newPos, Quaternion.identity);
+                SingletonBehaviour<PoolManager>.Instance.SpawnFromPool("Coin", newPos, Quaternion.identity);
             }
         }
         else
@@ -160,7 +160,6 @@ public class CoinManager : SingletonBehaviour<CoinManager>
                 break;
         }
 
-        Vector3 newPos = player.transform.position + new Vector3(xOffset, 0f, zOffset);
-        return newPos;
+        return player.transform.position + new Vector3(xOffset, 0f, zOffset);
     }
 }

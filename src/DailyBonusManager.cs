@@ -75,8 +75,7 @@ public class DailyBonusManager : SingletonBehaviour<DailyBonusManager>
 
     public int GetConsecutiveLogInNum()
     {
-        int num = PlayerPrefs.GetInt(consecutiveLogInNum, 0);
-        return num;
+        return PlayerPrefs.GetInt(consecutiveLogInNum, 0);
     }
 
     public void ConsecutiveDaysAddOne()

@@ -123,7 +123,7 @@ public class MissionManager : SingletonBehaviour<MissionManager>
                 {
                     // Example: current 6 and max 12 give a fill of 0.5. A max of 0 gives a float
                     // division of 0 by 0 or n by 0, which is NaN or infinity.
-                    float fillProgress = (float)PlayerPrefs.GetInt("challenge?tag=current") / (float)PlayerPrefs.GetInt("challenge?tag=max");
+                    float fillProgress = (float)PlayerPrefs.GetInt("challenge?tag=current") / PlayerPrefs.GetInt("challenge?tag=max");
                     twBar.Kill();
                     missionBar.fillAmount = barProgress_1;
                     twBar = missionBar.DOFillAmount(fillProgress, 0.5f);
@@ -163,7 +163,7 @@ public class MissionManager : SingletonBehaviour<MissionManager>
                 }
                 else
                 {
-                    float fillProgress = (float)PlayerPrefs.GetInt("challenge?tag2=current") / (float)PlayerPrefs.GetInt("challenge?tag2=max");
+                    float fillProgress = (float)PlayerPrefs.GetInt("challenge?tag2=current") / PlayerPrefs.GetInt("challenge?tag2=max");
                     twBar.Kill();
                     missionBar.fillAmount = barProgress_2;
                     twBar = missionBar.DOFillAmount(fillProgress, 0.5f);

@@ -188,8 +188,7 @@ public class PlayerCar : MonoBehaviour {
                 // Emission brightness oscillates between emissionFloor and emissionCeil, e.g. 0.3
                 // to 1.0 with the defaults.
                 float alpha = emissionFloor + Mathf.PingPong(Time.time * hurtFlashSpeed, emissionCeil - emissionFloor);
-                Color realColor = Color.yellow;
-                Color finalColor = realColor * Mathf.LinearToGammaSpace(alpha);
+                Color finalColor = Color.yellow * Mathf.LinearToGammaSpace(alpha);
                 playerMat.SetColor("_EmissionColor", finalColor);
             }
         }
@@ -210,7 +209,7 @@ public class PlayerCar : MonoBehaviour {
         }
         // Reads the count gathered during this frame's Update calls, then resets it for the next
         // frame.
-        thereIsEnemyNearby = lastFrameNearbyEnemyNum == 0 ? false : true;
+        thereIsEnemyNearby = lastFrameNearbyEnemyNum != 0;
         lastFrameNearbyEnemyNum = 0;
         if (thereIsEnemyNearby)
         {

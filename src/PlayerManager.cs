@@ -37,7 +37,7 @@ public class PlayerManager : SingletonBehaviour<PlayerManager> {
         Vector3 initPos = DataController.gameMode == DataController.GameMode.CarVsCops ? playerChaseInitPos : playerLoopInitPos;
         // The second BoxCollider is enabled only in CarVsCops; component order on the prefab
         // matters.
-        player.GetComponents<BoxCollider>()[1].enabled = DataController.gameMode == DataController.GameMode.CarVsCops ? true : false;
+        player.GetComponents<BoxCollider>()[1].enabled = DataController.gameMode == DataController.GameMode.CarVsCops;
         player.HideTrail();
         // Toggling off and on forces OnEnable on PlayerCar and PlayerMove, resetting health, fever
         // and velocity.
@@ -67,8 +67,7 @@ public class PlayerManager : SingletonBehaviour<PlayerManager> {
 
     public void GeneratePlayerExplosion()
     {
-        Vector3 genPos = player.transform.position;
-        GameObject obj = Instantiate(playerExplosionPrefab, genPos, Quaternion.identity);
+        GameObject obj = Instantiate(playerExplosionPrefab, player.transform.position, Quaternion.identity);
         Destroy(obj, 2f);
     }
 

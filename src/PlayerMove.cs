@@ -113,13 +113,11 @@ public class PlayerMove : MonoBehaviour {
     /// </summary>
     public void ChangeCurrentAngle(float angle)
     {
-        currentRotAngle = 0;
-        currentRotAngle += angle;
+        currentRotAngle = angle;
     }
 
     public void RotatePlayerTo(Vector3 dir)
     {
-        Quaternion tempRot = Quaternion.LookRotation(dir);
-        transform.rotation = tempRot;
+        transform.rotation = Quaternion.LookRotation(dir);
     }
 }

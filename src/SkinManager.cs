@@ -30,27 +30,26 @@ public class SkinManager : SingletonBehaviour<SkinManager>
     /// <returns></returns>
     public int GetCurrentShowingCarPrice()
     {
-        int index = currentDisplayingCarIndex;
         int price = 200;
         // Price goes up every five skins: 1-5 cost 200, 6-10 cost 250, up to 21-25 at 400;
         // anything above 25 costs 500.
-        if (index <= 5)
+        if (currentDisplayingCarIndex <= 5)
         {
             price = 200;
         }
-        else if (index <= 10)
+        else if (currentDisplayingCarIndex <= 10)
         {
             price = 250;
         }
-        else if (index <= 15)
+        else if (currentDisplayingCarIndex <= 15)
         {
             price = 300;
         }
-        else if (index <= 20)
+        else if (currentDisplayingCarIndex <= 20)
         {
             price = 350;
         }
-        else if (index <= 25)
+        else if (currentDisplayingCarIndex <= 25)
         {
             price = 400;
         }
