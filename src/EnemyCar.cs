@@ -230,7 +230,7 @@ public class EnemyCar : MonoBehaviour
 
             // The rotation step is per frame, not scaled by deltaTime. Example: speed 50 gives 1
             // degree per frame.
-            transform.RotateAround(Vector3.zero, new Vector3(0, 1, 0), curTraceSpeed * 0.02f);    // 增加平稳性
+            transform.RotateAround(Vector3.zero, Vector3.up, curTraceSpeed * 0.02f);    // 增加平稳性
 
             Vector3 radialDir = transform.position - Vector3.zero;
             radialDir.Normalize();
