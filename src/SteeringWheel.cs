@@ -211,7 +211,7 @@ public class SteeringWheel : SingletonBehaviour<SteeringWheel>
             if (stickDistance > joyStickRadius)
             {
                 //最大范围设置
-                cenVector = (centerStick.anchoredPosition - joyStickBase.anchoredPosition).normalized * joyStickRadius;
+                cenVector = cenVector.normalized * joyStickRadius;
                 centerStick.anchoredPosition = (joyStickBase.anchoredPosition + cenVector);
             }
             else if (stickDistance < minStickRadius)
